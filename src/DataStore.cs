@@ -140,6 +140,9 @@ public class DataStore
                 }
             }
         }
+
+        if (OnLoadFinished != null)
+            OnLoadFinished();
     }
 
     /// <summary>

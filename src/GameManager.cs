@@ -2239,12 +2239,9 @@ public class GameManager : MonoBehaviour
             BlackjackAchievementManager.instance.IncrementProgress("CgkIqLChpPQDEAIQFw", 1, 22);
         }
 
-        // DataStore.Save runs before the new balance is assigned, so it writes the pre-round
-        // money. The next save picks up the result.
-        DataStore.Save();
-
         //Save new Balance
         PlayerDataStore.money = newBalance;
+        DataStore.Save();
         myMoneyText.text = PlayerDataStore.money.ToString("n0");
 
         yield return new WaitForSeconds(isSplit ? (hand2Status == Status.Win ? 2.5f : 1) : (hand1Status == Status.Win ? 2.5f : 1));

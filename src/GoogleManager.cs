@@ -186,7 +186,10 @@ public class GoogleManager : MonoBehaviour{
 
     public static void ReportScore()
     {
-        Debug.LogError("REDO THIS METHOD");
+        Social.ReportScore((long)PlayerDataStore.money, leaderboard, (bool success) =>
+        {
+            Debug.Log("Report Score: " + success);
+        });
     }
 
     public void LogOut(){

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
-using ConstantManager;
 
 /// <summary>
 /// Singleton that outlives scene loads; runs a timer that gates automatic ads and routes Unity Ads

@@ -1,8 +1,0 @@
-/// <summary>
-/// Two UI states: waiting, or ready.
-/// </summary>
-public enum UIState
-{
-    Wait,
-    Ready  
-}
