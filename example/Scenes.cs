@@ -349,10 +349,10 @@ public static class Scenes
         ui.Hand2Score = Obj("SplitScore", null, false);
         game.myScoreTextSplit = Label("Text", ui.Hand2Score.transform, "");
         game.computerScoreText = Label("Text", Obj("DealerScore", null, false).transform, "");
-        game.checkScoreWin = Obj("Win", null, false);
+        game.checkScoreWin = Obj("Win", null, false, typeof(WinAnimationScript));
         game.winAmountText = Label("Text", game.checkScoreWin.transform, "");
         Label("Title", game.checkScoreWin.transform, "You win");
-        game.checkScoreBlackjack = Obj("Blackjack", null, false);
+        game.checkScoreBlackjack = Obj("Blackjack", null, false, typeof(WinAnimationScript));
         game.blackjackWinAmountText = Label("Text", game.checkScoreBlackjack.transform, "");
         Label("Title", game.checkScoreBlackjack.transform, "Blackjack");
         game.checkScoreLose = Obj("Lose", null, true, typeof(Image));

@@ -18,6 +18,7 @@ static class Play
     static Play()
     {
         Scenes.Register();
+        Host.Identifier = PlayerPrefKeys.game_bundle_identifier;
     }
 
     public static void Boot(string scene, Action before = null)
@@ -58,6 +59,16 @@ static class Play
     /// </summary>
     public static GameManager Table(string world, params string[] draws)
     {
+        Sit(world, draws);
+        Wait(8);
+        return GameManager.instance;
+    }
+
+    /// <summary>
+    /// As Table, without waiting for the intro.
+    /// </summary>
+    public static void Sit(string world, params string[] draws)
+    {
         int i = Array.IndexOf(Scenes.Worlds, world);
         Boot("Game", () =>
         {
@@ -68,20 +79,24 @@ static class Play
             PlayerPrefs.SetString("skipLastBetFirstTime", "True");
             PlayerPrefs.SetString("deck", Deck(draws));
         });
-        Wait(8);
-        return GameManager.instance;
     }
 
     /// <summary>
-    /// A saved deck of 20 cards where the draws seeded with Seed land on the given cards.
+    /// A saved deck of 20 cards where the draws seeded with Seed land on the given cards; a "|"
+    /// starts the next round's draws, seeded again.
     /// </summary>
     public static string Deck(params string[] draws)
     {
-        string[] deck = Enumerable.Repeat("bc-2", 20).ToArray();
+        string[] deck = Enumerable.Repeat("bc-K", 20).ToArray();
         List<int> slots = Enumerable.Range(0, deck.Length).ToList();
         System.Random random = new System.Random(Seed);
         foreach (string card in draws)
         {
+            if (card == "|")
+            {
+                random = new System.Random(Seed);
+                continue;
+            }
             int pick = random.Next(2, slots.Count);
             deck[slots[pick]] = card;
             slots.RemoveAt(pick);
@@ -95,6 +110,10 @@ static class Play
         Wait(.5f);
     }
 
+    /// <summary>
+    /// Deals with the draws seeded as Deck arranged them, by the deal button, a test deal or all
+    /// in.
+    /// </summary>
     public static void Deal(string method = "DealBtn")
     {
         UnityEngine.Random.InitState(Seed);
