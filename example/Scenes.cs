@@ -268,6 +268,7 @@ public static class Scenes
         manager.purchaseConfirmPanelBackgroundImage = manager.purchaseConfirmPanel.GetComponent<Image>();
         manager.purchaseConfirmPanelText = Label("Text", manager.purchaseConfirmPanel.transform, "");
 
+        ButtonObj("PlayBucksButton", ui, "PlayBucks").AddComponent<OpenPlaybucksPanel>();
         BonusManager(ui, manager.balanceText);
         Fill();
     }
@@ -390,6 +391,7 @@ public static class Scenes
         ui.blackFadeInFadeOutImage = FadeImage("Blackout", null);
         ui.blackFadeInFadeOutImage.gameObject.SetActive(false);
         ui.chipsContainerAnimatorController = Add<Animator>("ChipTrayContainer", null);
+        ui.chipsContainerAnimatorController.gameObject.AddComponent<ClampAnimationAudioLinkerScript>();
         ui.chipsContainer = ui.chipsContainerAnimatorController.gameObject;
         ui.messagePanel = Obj("MessagePanel", null, false);
         ui.messageText = Label("Text", ui.messagePanel.transform, "");

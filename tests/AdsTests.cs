@@ -51,3 +51,25 @@ public class AdsTests
         Play.NoErrors();
     }
 }
+
+public class RewardedAdTests
+{
+    [Fact]
+    public void RewardedAds_PayWhatWasAskedThroughUnityAdsAndAppodeal()
+    {
+        Play.Boot("WorldSelect");
+        Play.Wait(3);
+        Play.Tap("WorldSelectManager.RewardedAd");
+        Play.Wait(.1f);
+        Assert.Equal("2,250", Play.Text("WorldSelectManager/BalanceText"));
+
+        Advertisement.testReady = false;
+        Play.Tap("WorldSelectManager.RewardedAd");
+        Assert.Equal("2,500", Play.Text("WorldSelectManager/BalanceText"));
+        Play.Tap("DailyHourlyBonusManager.OpenBonusAdPanel", "false");
+        Play.Tap("DailyHourlyBonusManager.BonusAdPanelWatchAdButton");
+        Assert.Equal(6500, PlayerDataStore.money);
+        Assert.False(UnityAds.instance.rewardZone);
+        Play.NoErrors();
+    }
+}

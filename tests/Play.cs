@@ -148,6 +148,6 @@ static class Play
 
     public static void NoErrors()
     {
-        Assert.Empty(Host.Errors);
+        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
     }
 }

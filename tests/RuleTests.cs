@@ -1,0 +1,382 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+
+public class CardRuleTests
+{
+    static GameManager Game
+    {
+        get { return GameManager.instance; }
+    }
+
+    static void Hit()
+    {
+        Play.Tap("GameManager.HitBtn");
+        Play.Wait(1);
+    }
+
+    [Fact]
+    public void CardValues_FacesCountTenAndAcesElevenOrOne()
+    {
+        // Two aces make 12; a jack would bust it, so the second ace drops to 1 as well.
+        Play.Table("Tarazed", "bs-1", "rd-1", "bc-Q", "rh-7", "bs-J", "bc-9");
+        Play.Bet("100");
+        Play.Deal();
+        Assert.Equal(new[] { 1, 11 }, Game.myCards.Select(c => c.GetComponent<Card>().score));
+        Assert.Equal(12, Game.myScore);
+        Hit();
+        Assert.Equal(12, Game.myScore);
+        Assert.Equal(10, Game.myCards[2].GetComponent<Card>().score);
+        Hit();
+        Assert.Equal(21, Game.myScore);
+        Play.Wait(1);
+        Assert.Equal(17, Game.computerScore);
+
+        // An ace and a ten-card is blackjack at once.
+        Play.Table("Tarazed", "bs-K", "rd-1", "bc-Q", "rh-7");
+        Play.Bet("100");
+        Play.Deal();
+        Assert.Equal(21, Game.myScore);
+        Play.Wait(3);
+        Assert.Equal(2100, PlayerDataStore.money);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void Dealer_DrawsTo17Or18AtVegaAndNotAfterAPlayerBust()
+    {
+        // 16 draws an ace, which counts 1: the dealer stops on 17.
+        Play.Table("Tarazed", "bs-K", "rd-Q", "bc-K", "rh-6", "bs-1");
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.StayBtn");
+        Play.Wait(2);
+        Assert.Equal(3, Game.computerCards.Count);
+        Assert.Equal(17, Game.computerScore);
+
+        // At Vega 17 draws on: the ace makes 18.
+        Play.Table("Vega", "bs-K", "rd-Q", "bc-K", "rh-7", "bs-1");
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.StayBtn");
+        Play.Wait(2);
+        Assert.Equal(18, Game.computerScore);
+
+        // A player bust leaves the dealer's 15 as it is.
+        Play.Table("Tarazed", "bs-K", "rd-6", "bc-K", "rh-5", "bs-9");
+        Play.Bet("100");
+        Play.Deal();
+        Hit();
+        Play.Wait(1);
+        Assert.Equal(2, Game.computerCards.Count);
+        Play.Wait(3);
+        Assert.Equal(1900, PlayerDataStore.money);
+        Play.NoErrors();
+    }
+
+    static double Settle(double money, GameManager.Status hand1, GameManager.Status hand2, bool split, bool insured, bool insuranceWon)
+    {
+        PlayerDataStore.money = money;
+        Game.bet = 100;
+        Game.splitBet = 100;
+        Game.insuranceBet = 50;
+        Game.hand1Status = hand1;
+        Game.hand2Status = hand2;
+        Game.isSplit = split;
+        typeof(GameManager).GetField("isInsuranceBetMade", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Game, insured);
+        typeof(GameManager).GetField("isInsuranceBetWon", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Game, insuranceWon);
+        return (double)typeof(GameManager).GetMethod("CalculateNewBalance", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game, null);
+    }
+
+    [Fact]
+    public void Settlement_WinLosePushSplitHandsAndInsurance()
+    {
+        Play.Table("Tarazed");
+        GameManager.Status win = GameManager.Status.Win, lose = GameManager.Status.Lose, push = GameManager.Status.Push, none = GameManager.Status.Bet;
+        Assert.Equal(1100, Settle(1000, win, none, false, false, false));
+        Assert.Equal(900, Settle(1000, lose, none, false, false, false));
+        Assert.Equal(1000, Settle(1000, push, none, false, false, false));
+        Assert.Equal(1200, Settle(1000, win, win, true, false, false));
+        Assert.Equal(1000, Settle(1000, win, lose, true, false, false));
+        // The split hand only counts after a split.
+        Assert.Equal(1100, Settle(1000, win, lose, false, false, false));
+        // Insurance won pays 2:1 on top of its stake; lost, it costs the stake.
+        Assert.Equal(1050, Settle(1000, lose, none, false, true, true));
+        Assert.Equal(850, Settle(1000, lose, none, false, true, false));
+        Assert.Equal(0, Settle(120, lose, none, false, true, false));
+    }
+
+    [Fact]
+    public void BetClamp_ChipsAndAllInStopAtTheTableLimitAndTheBalance()
+    {
+        Play.Table("Tarazed");
+        Play.Bet("1000");
+        Play.Bet("1000");
+        Play.Bet("1000");
+        Assert.Equal(2000, Game.bet);
+        Assert.Equal("0", Play.Text("Balance/BalanceText"));
+
+        Play.Table("Tarazed");
+        Play.Tap("GameManager.AllInBetBtn");
+        Assert.Equal(2000, Game.bet);
+        Play.Table("Vega");
+        Play.Tap("GameManager.AllInBetBtn");
+        Assert.Equal(1000, Game.bet);
+
+        // A stored limit of 0 is no limit.
+        Play.Table("Vega");
+        PlayerPrefs.SetInt("maximumBet", 0);
+        Play.Tap("GameManager.AllInBetBtn");
+        Assert.Equal(2000, Game.bet);
+        Play.NoErrors();
+    }
+
+    static string[] Tray(double balance)
+    {
+        Game.setCurrentAvailableBalance(balance);
+        UIManager.instance.UpdateChipsContainer();
+        Play.Wait(.1f);
+        return UIManager.instance.activeChips.Select(c => c.name).ToArray();
+    }
+
+    [Fact]
+    public void ChipTray_ShowsTheLargestChipsTheBalanceCoversUpToTheWorldsChips()
+    {
+        Play.Table("Tarazed");
+        Assert.Equal(6, UIManager.instance.FindLargestChipDenomination());
+        Assert.Equal(new[] { "5000", "1000", "500", "100", "50" }, Tray(1000000));
+        Assert.Equal(new[] { "500", "100", "50", "10", "BuyChips" }, Tray(500));
+        Assert.Equal(new[] { "100", "50", "10", "BuyChips", "EarnChips" }, Tray(120));
+        Assert.Equal(new[] { "10", "BuyChips", "EarnChips" }, Tray(30));
+        Assert.Equal(new[] { "BuyChips", "EarnChips" }, Tray(5));
+
+        // Without a saved maxChipIndex no chip is searched.
+        PlayerPrefs.DeleteKey("maxChipIndex");
+        Assert.Equal(0, UIManager.instance.FindLargestChipDenomination());
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void SavedDeck_RoundTripsThroughPlayerPrefs()
+    {
+        Play.Boot("Game", () =>
+        {
+            PlayerPrefs.SetString("Earth", "Tarazed");
+            PlayerPrefs.SetString("skipLastBetFirstTime", "True");
+            PlayerPrefs.SetString("deck", "bs-1|rh-2|bc-3|rd-4|bs-5|rh-6|bc-7|rd-8|bs-9|rh-10|bc-J|");
+        });
+        Play.Wait(8);
+        Assert.Equal(new[] { "bs-1", "rh-2", "bc-3", "rd-4", "bs-5", "rh-6", "bc-7", "rd-8", "bs-9", "rh-10", "bc-J" }, Game.cards.Select(c => c.name));
+        Game.cards.RemoveAt(3);
+        Game.SaveDeckState();
+        Assert.Equal("bs-1|rh-2|bc-3|bs-5|rh-6|bc-7|rd-8|bs-9|rh-10|bc-J|", PlayerPrefs.GetString("deck"));
+        Game.SetDeck();
+        Assert.Equal(10, Game.cards.Count);
+
+        // A new deck holds all 52 cards and is saved at once.
+        Game.CreateNewDeck(false);
+        Assert.Equal(52, Game.cards.Distinct().Count());
+        Assert.Equal(52, PlayerPrefs.GetString("deck").Split('|').Length - 1);
+        Play.NoErrors();
+    }
+}
+
+public class SaveRuleTests
+{
+    [Fact]
+    public void SaveFile_HoldingAnotherTypeIsRefused()
+    {
+        Play.Boot("WorldSelect");
+        string path = Application.persistentDataPath + DataStore.saveFilePath;
+#pragma warning disable SYSLIB0011
+        using (FileStream file = File.Create(path))
+            new BinaryFormatter().Serialize(file, new List<string> { "not a save" });
+#pragma warning restore SYSLIB0011
+        Assert.Throws<SerializationException>(() => DataStore.Load());
+    }
+
+    [Fact]
+    public void BonusCountdown_RunsFromTheSavedTimeAndOpensWhenItHasPassed()
+    {
+        Play.Boot("WorldSelect");
+        Play.Wait(.1f);
+        DailyHourlyBonusManager bonus = UnityEngine.Object.FindObjectOfType<DailyHourlyBonusManager>();
+        PlayerDataStore.isMiniAwardClaimable = false;
+        PlayerDataStore.nextMiniAwardTime = Convert.ToString(DateTime.Now.AddSeconds(5400));
+        PlayerDataStore.isDailyAwardClaimable = false;
+        PlayerDataStore.nextDailyAwardTime = Convert.ToString(DateTime.Now.AddMinutes(-1));
+        bonus.miniBonusCheck();
+        bonus.dailyBonusCheck();
+        Play.Wait(.1f);
+        Assert.StartsWith("01:29:", bonus.miniBonusText.text);
+        Assert.False(PlayerDataStore.isMiniAwardClaimable);
+        Assert.Equal("Claim", bonus.dailyBonusText.text);
+        Assert.True(PlayerDataStore.isDailyAwardClaimable);
+
+        // Restored at the next start from the save.
+        Play.Restart("WorldSelect");
+        Play.Wait(.1f);
+        Assert.StartsWith("01:29:", UnityEngine.Object.FindObjectOfType<DailyHourlyBonusManager>().miniBonusText.text);
+        Play.NoErrors();
+    }
+}
+
+public class AchievementRuleTests
+{
+    static BlackjackAchievementManager Manager
+    {
+        get { return BlackjackAchievementManager.instance; }
+    }
+
+    [Fact]
+    public void Progress_AddsUpCompletesOnceAndSetsFromPlayGames()
+    {
+        Play.Boot("WorldSelect");
+        Play.Wait(.1f);
+        BlackjackAchievementData data = Manager.achievementData[2];
+        Manager.IncrementProgress(data.achievementID, 3, 2);
+        Assert.Equal(.3f, data.progressPercent, 3);
+        Assert.Equal(.3f, PlayerDataStore.achievementsList[2].progress, 3);
+        Manager.IncrementProgress(data.achievementID, 9, 2);
+        Assert.Equal(1f, data.progressPercent);
+        Assert.True(PlayerDataStore.achievementsList[2].isCompleted);
+        Assert.Equal(100, GooglePlayGames.PlayGamesPlatform.Instance.progress[data.achievementID]);
+        Manager.IncrementProgress(data.achievementID, 1, 2);
+        Assert.Equal(12, data.currentProgress);
+
+        // Play Games reports percent: half of 10 is 5; complete stays complete.
+        Manager.setProgress(Manager.achievementData[4].achievementID, 50, null);
+        Assert.Equal(.5f, Manager.achievementData[4].progressPercent);
+        Assert.Equal(5, Manager.achievementData[4].currentProgress);
+        Manager.setProgress(Manager.achievementData[4].achievementID, 100, null);
+        Manager.setProgress(Manager.achievementData[4].achievementID, 20, null);
+        Assert.True(Manager.achievementData[4].isComplete);
+        Assert.True(PlayerDataStore.achievementsList[4].isCompleted);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void Sort_ListsClaimableFirstThenInProgressThenClaimed()
+    {
+        Play.Boot("WorldSelect");
+        Play.Wait(.1f);
+        Manager.achievementData[5].isComplete = true;
+        Manager.achievementData[5].isClaimed = true;
+        Manager.achievementData[9].isComplete = true;
+        Manager.achievementData[7].isClaimed = true;
+        Manager.initializeAchievementUI();
+        Transform rows = WorldSelectManager.instance.achievementsContentContainer.transform;
+        Assert.Equal("Achievement 10", rows.GetChild(0).name);
+        Assert.Equal("Achievement 1", rows.GetChild(1).name);
+        Assert.Equal("Achievement 6", rows.GetChild(36).name);
+        // Claimed but not complete matches no group: the others are placed before it.
+        Assert.Equal("Achievement 8", rows.GetChild(37).name);
+        Play.NoErrors();
+    }
+}
+
+public class LobbyRuleTests
+{
+    static float SnapAfterDrag(float fromX, float toX)
+    {
+        Host.Pointer(fromX, 900);
+        Play.Tap("ScrollViewSnap.MouseDown", "Tarazed");
+        Host.Pointer(toX, 900);
+        Play.Tap("ScrollViewSnap.MouseDrag", "Tarazed");
+        Play.Tap("ScrollViewSnap.MouseUp");
+        Play.Wait(1);
+        return WorldSelectManager.instance.worldSelectHorizontalScrollbar.value;
+    }
+
+    [Fact]
+    public void Snap_PastTheThresholdMovesOneWorldElseToTheNearest()
+    {
+        Play.Boot("WorldSelect");
+        Play.Wait(.1f);
+        // Leftward drags move on, rightward back, one world each, within the four.
+        Assert.Equal(2 / 3f, SnapAfterDrag(600, 400), 3);
+        Assert.Equal(1f, SnapAfterDrag(600, 100), 3);
+        Assert.Equal(1f, SnapAfterDrag(600, 400), 3);
+        Assert.Equal(2 / 3f, SnapAfterDrag(400, 600), 3);
+        // Short drags snap to the nearest stop: back to where it was, or on to the next.
+        Assert.Equal(2 / 3f, SnapAfterDrag(600, 450), 3);
+        Host.Pointer(500, 900);
+        Play.Tap("ScrollViewSnap.MouseDown", "Tarazed");
+        WorldSelectManager.instance.worldSelectHorizontalScrollbar.value = .4f;
+        Play.Tap("ScrollViewSnap.MouseUp");
+        Play.Wait(1);
+        Assert.Equal(1 / 3f, WorldSelectManager.instance.worldSelectHorizontalScrollbar.value, 3);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void NumberFormat_Bands()
+    {
+        Play.Boot("WorldSelect");
+        NumberStringFormatter format = NumberStringFormatter.instance;
+        Assert.Equal("999", format.FormatNumber(999));
+        Assert.Equal("12.35k", format.FormatNumber(12345));
+        Assert.Equal("250k", format.FormatNumber(250400));
+        Assert.Equal("1.23M", format.FormatNumber(1234567));
+        Assert.Equal("123.5M", format.FormatNumber(123456789));
+        Assert.Equal("12.3b", format.FormatNumber(12300000000));
+        Assert.Equal("0.5t", format.FormatNumber(500000000000));
+    }
+}
+
+public class AdRuleTests
+{
+    [Fact]
+    public void UnityAdsResult_PaysOnlyWhenFinishedThenClearsTheFlags()
+    {
+        Play.Boot("WorldSelect");
+        Play.Wait(.1f);
+        Advertisement.testResult = ShowResult.Skipped;
+        Play.Tap("WorldSelectManager.RewardedAd");
+        Play.Wait(.1f);
+        Assert.Equal(2000, PlayerDataStore.money);
+        Assert.True(UnityAds.instance.rewardZone);
+        Advertisement.testResult = ShowResult.Failed;
+        UnityAds.instance.isAchievementRewardAd = true;
+        Play.Tap("WorldSelectManager.RewardedAd");
+        Play.Wait(.1f);
+        Assert.Equal(2000, PlayerDataStore.money);
+
+        // Finished pays the achievement reward twice, and every flag is cleared.
+        Advertisement.testResult = ShowResult.Finished;
+        WorldSelectManager.instance.achievementRewardAmount = 300;
+        PlayfabDataStore.achievementID = "CgkIqLChpPQDEAIQAg";
+        Play.Tap("WorldSelectManager.RewardedAd");
+        Play.Wait(.1f);
+        Assert.Equal(2600, PlayerDataStore.money);
+        Assert.False(UnityAds.instance.rewardZone || UnityAds.instance.isAchievementRewardAd || UnityAds.instance.isAdShowing);
+        Play.NoErrors();
+    }
+
+    [Fact]
+    public void AppodealResult_PaysOnlyARewardedZoneAndTopsUpHalfTheBetForInsurance()
+    {
+        Play.Table("Tarazed", "bs-10", "rh-9", "bc-1", "rd-K");
+        AppodealAdsController appodeal = AppodealAdsController.instance;
+        appodeal.onRewardedVideoFinished(1, "reward");
+        Assert.Equal(2000, PlayerDataStore.money);
+
+        Play.Deal("AllInBetBtn");
+        Play.Tap("GameManager.Insurance");
+        UnityAds.instance.rewardZone = true;
+        UnityAds.instance.isBetAd = true;
+        appodeal.onRewardedVideoFinished(1, "reward");
+        Assert.Equal(3000, PlayerDataStore.money);
+        Assert.Equal(1000, GameManager.instance.insuranceBet);
+        Assert.False(UIManager.instance.messagePanel.activeSelf);
+        Assert.False(UnityAds.instance.isBetAd || UnityAds.instance.rewardZone);
+        Play.NoErrors();
+    }
+}
