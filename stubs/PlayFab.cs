@@ -49,7 +49,7 @@ namespace PlayFab
             loggedIn = null;
         }
 
-        static bool Fails<T>(Action<PlayFabError> errorCallback, string error)
+        static bool Fails(Action<PlayFabError> errorCallback, string error)
         {
             if (failNext != null)
             {
@@ -66,7 +66,7 @@ namespace PlayFab
         {
             bool known = loginId != null && accounts.ContainsKey(loginId);
             string error = string.IsNullOrEmpty(loginId) ? "Invalid input parameters" : (!known && !createAccount ? "User not found" : null);
-            if (Fails<LoginResult>(errorCallback, error))
+            if (Fails(errorCallback, error))
                 return;
             if (!known)
                 accounts[loginId] = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant();
@@ -87,7 +87,7 @@ namespace PlayFab
         public static void LinkGoogleAccount(LinkGoogleAccountRequest request, Action<LinkGoogleAccountResult> resultCallback, Action<PlayFabError> errorCallback)
         {
             string error = loggedIn == null ? "Must be logged in to call this method" : (string.IsNullOrEmpty(request.ServerAuthCode) ? "Invalid input parameters" : null);
-            if (Fails<LinkGoogleAccountResult>(errorCallback, error))
+            if (Fails(errorCallback, error))
                 return;
             accounts[request.ServerAuthCode] = loggedIn;
             resultCallback?.Invoke(new LinkGoogleAccountResult());
@@ -95,7 +95,7 @@ namespace PlayFab
 
         public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            if (Fails<ExecuteCloudScriptResult>(errorCallback, loggedIn == null ? "Must be logged in to call this method" : null))
+            if (Fails(errorCallback, loggedIn == null ? "Must be logged in to call this method" : null))
                 return;
             Debug.Log("PlayFab: cloud script " + request.FunctionName);
             cloudScriptCalls.Add(request);
