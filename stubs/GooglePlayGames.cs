@@ -92,7 +92,7 @@ namespace GooglePlayGames
                     {
                         id = "g-local-player";
                         userName = "Local Player";
-                        image = new Texture2D(72, 72);
+                        image = new Texture2D(72, 72) { name = "avatar" };
                     }
                     callback(authenticated);
                 });

@@ -165,7 +165,7 @@ namespace UnityEngine
             {
                 string name = Path.GetFileNameWithoutExtension(file);
                 if (file.EndsWith(".png"))
-                    asset = new Sprite { name = name, texture = new Texture2D(1, 1) };
+                    asset = new Sprite { name = name };
                 else if (file.EndsWith(".prefab"))
                     asset = Host.Prefab(new GameObject(name));
                 assets[file] = asset;
@@ -205,11 +205,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; internal set; }
-
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { name = "Sprite", texture = texture };
+            return new Sprite { name = texture.name };
         }
     }
 

@@ -34,11 +34,6 @@ namespace UnityEngine
             get { return x * x + y * y + z * z; }
         }
 
-        public float magnitude
-        {
-            get { return (float)Math.Sqrt(sqrMagnitude); }
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }

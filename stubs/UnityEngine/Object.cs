@@ -283,14 +283,13 @@ namespace UnityEngine
     /// <summary>
     /// Translation only: a child's position is its parent's position plus its local position.
     /// </summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Quaternion rotation { get; set; } = Quaternion.identity;
 
         public Vector3 position
         {
@@ -312,11 +311,6 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             return children[index];
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return children.ToList().GetEnumerator();
         }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
