@@ -21,7 +21,16 @@ public static class Program
 
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
-            Commands.Run(line);
+        {
+            try
+            {
+                Commands.Run(line);
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            {
+                Console.Error.WriteLine("Bad command: " + line);
+            }
+        }
 
         // Closing the app sends it to the background first.
         Host.Pause(true);
