@@ -85,7 +85,7 @@ static class Play
     /// A saved deck of 20 cards where the draws seeded with Seed land on the given cards; a "|"
     /// starts the next round's draws, seeded again.
     /// </summary>
-    public static string Deck(params string[] draws)
+    static string Deck(params string[] draws)
     {
         string[] deck = Enumerable.Repeat("bc-K", 20).ToArray();
         List<int> slots = Enumerable.Range(0, deck.Length).ToList();
@@ -139,11 +139,6 @@ static class Play
     public static string Text(string path)
     {
         return GameObject.Find(path).GetComponent<Text>().text;
-    }
-
-    public static bool Shows(string path)
-    {
-        return GameObject.Find(path) != null;
     }
 
     public static void NoErrors()
