@@ -76,16 +76,20 @@ public static class Commands
 
     /// <summary>
     /// What a button, toggle, event trigger or animation event does: calls the public method on
-    /// the active component of that type.
+    /// the active component of that type, or, for a method with no parameter given an argument, on
+    /// that type's component of the object so named.
     /// </summary>
     public static void Tap(string target, string arg)
     {
         string[] parts = target.Split('.');
         Type type = typeof(GameManager).Assembly.GetType(parts[0]);
         Component component = type == null ? null : (Component)UnityEngine.Object.FindObjectOfType(type);
-        int count = arg == null ? 0 : 1;
-        MethodInfo method = type?.GetMethods().FirstOrDefault(m => m.Name == parts[parts.Length - 1]
-            && m.GetParameters().Count(p => !p.IsOptional) <= count && count <= m.GetParameters().Length);
+        MethodInfo method = Method(type, parts[parts.Length - 1], arg == null ? 0 : 1);
+        if (method == null && arg != null && (method = Method(type, parts[parts.Length - 1], 0)) != null)
+        {
+            component = (Component)Argument(arg, type);
+            arg = null;
+        }
         if (component == null || method == null)
         {
             Console.Error.WriteLine("Nothing to tap: " + target);
@@ -101,6 +105,12 @@ public static class Commands
         {
             UnityEngine.Debug.LogException(e.InnerException);
         }
+    }
+
+    static MethodInfo Method(Type type, string name, int count)
+    {
+        return type?.GetMethods().FirstOrDefault(m => m.Name == name
+            && m.GetParameters().Count(p => !p.IsOptional) <= count && count <= m.GetParameters().Length);
     }
 
     static object Argument(string arg, Type type)

@@ -41,6 +41,7 @@ public static class Scenes
 
     public static void Register()
     {
+        GooglePlayGames.PlayGamesPlatform.achievementIds = achievementIds;
         Host.AddScene("Splash", Splash);
         Host.AddScene("Menu", Menu);
         Host.AddScene("WorldSelect", WorldSelect);
@@ -382,11 +383,19 @@ public static class Scenes
         ui.stayButton = ButtonObj("StandButton", panels, "Stand", false);
         ui.hitButton = ButtonObj("HitButton", panels, "Hit", false);
         ui.splitButton = ButtonObj("SplitButton", panels, "Split", false);
-        ui.rectTrans1 = Obj("Slot1", panels, false);
-        ui.rectTrans2 = Obj("Slot2", panels, false);
-        ui.rectTrans3 = Obj("Slot3", panels, false);
-        ui.rectTrans4 = Obj("Slot4", panels, false);
-        ui.rectTrans5 = Obj("Slot5", panels, false);
+        // The layout group's slots, in placeholder places; each game button follows its own.
+        GameObject[] buttons = { ui.insuranceButton, ui.doubleButton, ui.stayButton, ui.hitButton, ui.splitButton };
+        GameObject[] slots = Enumerable.Range(0, 5).Select(i => Obj("Slot" + (i + 1), panels, false, typeof(RectTransform))).ToArray();
+        for (int i = 0; i < slots.Length; i++)
+        {
+            slots[i].transform.localPosition = new Vector3(100 * i - 200, 0, 0);
+            buttons[i].AddComponent<FollowObject>().objectToFollowRectTransform = (RectTransform)slots[i].transform;
+        }
+        ui.rectTrans1 = slots[0];
+        ui.rectTrans2 = slots[1];
+        ui.rectTrans3 = slots[2];
+        ui.rectTrans4 = slots[3];
+        ui.rectTrans5 = slots[4];
 
         ui.blackFadeInFadeOutImage = FadeImage("Blackout", null);
         ui.blackFadeInFadeOutImage.gameObject.SetActive(false);

@@ -227,6 +227,9 @@ public class AppodealAdsController : MonoBehaviour, AppodealAds.Unity.Common.IRe
 				currBalanceText.text = (double.Parse (currBalance) + Constants.videoAdRewardMoney).ToString ("n0");
 
 				amount2 = double.Parse (currBalance) + Constants.videoAdRewardMoney;
+				if (GameManager.instance != null) {
+					GameManager.instance.setCurrentAvailableBalance (amount2);
+				}
 				// The bet panel opens only while the all-in button is hidden.
 				if (UIManager.instance != null && UIManager.instance.allInButton.activeSelf == false) {
 					UIManager.instance.OpenBetPanel();
@@ -234,9 +237,6 @@ public class AppodealAdsController : MonoBehaviour, AppodealAds.Unity.Common.IRe
 			}
 			// Null checks allow the reward to be paid even when the game or UI managers are
 			// absent.
-			if (GameManager.instance != null) {
-				GameManager.instance.setCurrentAvailableBalance (amount2);
-			}
 			if (UIManager.instance != null) {
 				UIManager.instance.UpdateChipsContainer ();
 			}
@@ -255,6 +255,10 @@ public class AppodealAdsController : MonoBehaviour, AppodealAds.Unity.Common.IRe
 
 	public void onRewardedVideoClosed(bool finished) {
 		Debug.Log("APPODEAL OnRewardedVideoClosed");
+		// A video closed before its end pays nothing and leaves no flag set.
+		if (!finished) {
+			UnityAds.instance.ClearAdFlags();
+		}
 	}
 
 	public void onRewardedVideoExpired() {

@@ -52,6 +52,11 @@ public class AudioManager : MonoBehaviour
 
 	private void Start()
 	{
+		// The saved settings, as the toggle methods set them.
+		isBackgroundMuted = PlayerPrefs.GetString("backgroundAudioMuted") == "True";
+		isSFXMuted = PlayerPrefs.GetString("SFXAudioMuted") == "True";
+		audioMixer.SetFloat("BackgroundVolume", isBackgroundMuted ? -80f : 0f);
+		audioMixer.SetFloat("SFXVolume", isSFXMuted ? -80f : 0f);
 		BGMusicAudioSource.Play();
 	}
 

@@ -221,7 +221,7 @@ public class DailyHourlyBonusManager : MonoBehaviour
             balanceText.text = (System.Double.Parse(balanceAmount)
             + (amount * bonusMultiplier)).ToString("n0");
 
-            GameManager.instance.setCurrentAvailableBalance(amount * bonusMultiplier);
+            GameManager.instance.setCurrentAvailableBalance(GameManager.instance.getCurrentAvailableBalance() + amount * bonusMultiplier);
         }
 
         else

@@ -239,8 +239,7 @@ public class GameManager : MonoBehaviour
     private string currentWorld;
 
     /// <summary>
-    /// Target score for the round: 22 in "Vega", 21 everywhere else. Ace softening in
-    /// CalculateScores still uses a fixed 21.
+    /// Target score for the round: 22 in "Vega", 21 everywhere else. Aces soften above it.
     /// </summary>
     private int blackjackValue;
     /// <summary>
@@ -393,10 +392,13 @@ public class GameManager : MonoBehaviour
 
         AudioManager.instance.playBackButtonAudio();
 
-        //Forfeit the bet if leaving in the middle of a round
-        if (bet > 0 && status != Status.Bet)
+        //Forfeit the stakes still on the table if leaving in the middle of a round, and stop the
+        //round so it does not settle during the fade
+        if (bet > 0 && status != Status.Bet && (isSplit ? hand2Status : hand1Status) == Status.Bet)
         {
-            double newBalance = PlayerDataStore.money - bet;
+            StopAllCoroutines();
+            status = Status.Bet;
+            double newBalance = PlayerDataStore.money - bet - (isSplit ? splitBet : 0) - (isInsuranceBetMade ? insuranceBet : 0);
 
             if (newBalance < 0)
             {
@@ -798,15 +800,15 @@ public class GameManager : MonoBehaviour
             {
                 Debug.Log("HEY IM HERE");
                 isFirstHandFinished = true;
+                isDoubleBet = false;
                 SetHandOpacity(0, Color.gray);
                 SetHandOpacity(1, Color.white);
 
                 UIManager.instance.doubleButton.GetComponent<Button>().interactable = true;
-                // When hand 2 already equals the target score, scoring starts at once without
-                // revealing the hole card.
+                // When hand 2 already equals the target score, it stands at once and the dealer plays.
                 if (myScoreSplit == blackjackValue)
                 {
-                    CheckScores();
+                    StayBtn();
                 }
             }
             else
@@ -884,18 +886,21 @@ public class GameManager : MonoBehaviour
     /// Callback once the hole card is face up. The dealer then draws on its own.
     /// </summary>
     public void CardOpened() {
-        StartCoroutine(DealerContinuousHit());
+        if (status == Status.Wait)
+        {
+            StartCoroutine(DealerContinuousHit());
+        }
     }
 
     /// <summary>
-    /// The dealer draws to 17 on a 21 table and to 18 on a 22 table. It stops early when the
-    /// player's main hand has busted.
+    /// The dealer draws to 17 on a 21 table and to 18 on a 22 table. It stops early when every
+    /// player hand has busted.
     /// </summary>
     IEnumerator DealerContinuousHit()
     {
         while (computerScore < (blackjackValue == 21 ? 17 : 18))
         {
-            if (myScore > blackjackValue)
+            if (myScore > blackjackValue && (!isSplit || myScoreSplit > blackjackValue))
             {
                 Debug.Log("PLAYER HAND BUST");
                 break;
@@ -989,7 +994,8 @@ public class GameManager : MonoBehaviour
         BlackjackAchievementManager.instance.IncrementProgress("CgkIqLChpPQDEAIQEA", 1, 15);
 
         UIManager.instance.CloseInsuranceButton();
-        myMoneyText.text = (currentAvailableMoney - insuranceBet).ToString("n0");
+        currentAvailableMoney -= insuranceBet;
+        myMoneyText.text = currentAvailableMoney.ToString("n0");
         insuranceBetText.text = insuranceBet.ToString("n0");
 
         PlayfabApiCalls.instance.PlayFabUpdatePlayBucksInsuranceBet();
@@ -1062,8 +1068,8 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Recomputes a hand: 0 is main, 1 is split, 2 is dealer. Above 21, one ace counted as 11 drops
-	/// to 1 per call. For example A,K,5 goes from 26 to 16.
+	/// Recomputes a hand: 0 is main, 1 is split, 2 is dealer. Above the target, one ace counted as 11
+	/// drops to 1 per call. For example A,K,5 goes from 26 to 16.
 	/// </summary>
 	public void CalculateScores(int handNumber){
         if (handNumber == 0)
@@ -1074,7 +1080,7 @@ public class GameManager : MonoBehaviour
                 myScore += myCards[i].GetComponent<Card>().score;
             }
 
-            if (myScore > 21)
+            if (myScore > blackjackValue)
             {
                 foreach (GameObject card in myCards)
                 {
@@ -1098,7 +1104,7 @@ public class GameManager : MonoBehaviour
                 myScoreSplit += myCardsSplit[i].GetComponent<Card>().score;
             }
 
-            if (myScoreSplit > 21)
+            if (myScoreSplit > blackjackValue)
             {
                 foreach (GameObject card in myCardsSplit)
                 {
@@ -1121,7 +1127,7 @@ public class GameManager : MonoBehaviour
                 computerScore += computerCards[i].GetComponent<Card>().score;
             }
 
-            if (computerScore > 21)
+            if (computerScore > blackjackValue)
             {
                 foreach (GameObject card in computerCards)
                 {
@@ -1323,8 +1329,7 @@ public class GameManager : MonoBehaviour
             {
                 Debug.Log("INSURANCE BET MADE OF " + insuranceBet);
                 Debug.Log("TOTAL INSURANCE PAYOUT OF ORIGINAL BET (" + insuranceBet +") + (" + (insuranceBet * 2) +")");
-                // Marks insurance as won so CalculateNewBalance adds three times the insurance
-                // stake.
+                // Marks insurance as won so CalculateNewBalance pays the insurance stake 2:1.
                 isInsuranceBetWon = true;
 
                 BlackjackAchievementManager.instance.IncrementProgress("CgkIqLChpPQDEAIQEQ", 1, 16);
@@ -1429,8 +1434,9 @@ public class GameManager : MonoBehaviour
 		Card card1 = myCards[0].GetComponent<Card> ();
 		Card card2 = myCards [1].GetComponent<Card> ();
 
-		// Splitting is offered on equal card scores, so a ten and a king can be split.
-		if (card1.score == card2.score && myCards.Count == 2) {
+		// Splitting is offered on equal card scores, so a ten and a king can be split. An ace
+		// softened to 1 by the second ace still pairs with it.
+		if ((card1.score == 1 ? 11 : card1.score) == (card2.score == 1 ? 11 : card2.score) && myCards.Count == 2) {
 			isSplitButtonValid = true;
 		}
 	}
@@ -1678,9 +1684,9 @@ public class GameManager : MonoBehaviour
         if (myScore == blackjackValue) {
             Debug.Log("CHECKING SCORE4");
             CheckScores();
-        }
-
-		status = Status.Ready;
+        } else {
+			status = Status.Ready;
+		}
 	}
 
     /// <summary>
@@ -1798,6 +1804,7 @@ public class GameManager : MonoBehaviour
 						Debug.Log ("Split Hand 1 Blackjack");
 						hand1Status = Status.Win;
 						isFirstHandFinished = true;
+						isDoubleBet = false;
 						SetHandOpacity(0, Color.gray);
 						SetHandOpacity(1, Color.white);
 						UIManager.instance.doubleButton.GetComponent<Button> ().interactable = true;
@@ -1919,7 +1926,7 @@ public class GameManager : MonoBehaviour
 			hand1Status = Status.Lose;
 			Blackjack (1, true);
 		}
-		else if (myScore > computerScore) {
+		else if (myScore > computerScore || myScore > blackjackValue) {
 			if (myScore <= blackjackValue) {
 				hand1Status = Status.Win;
 				Win (true);
@@ -1968,7 +1975,7 @@ public class GameManager : MonoBehaviour
 			hand2Status = Status.Lose;
 			Blackjack (1, true);
 		}
-		else if (myScoreSplit > computerScore) {
+		else if (myScoreSplit > computerScore || myScoreSplit > blackjackValue) {
 			if (myScoreSplit <= blackjackValue) {
 				hand2Status = Status.Win;
 				Win (true);
@@ -2020,7 +2027,7 @@ public class GameManager : MonoBehaviour
 			hand1Status = Status.Lose;
 			Blackjack (1, false);
 		}
-		else if (myScore > computerScore) {
+		else if (myScore > computerScore || myScore > blackjackValue) {
 			if (myScore <= blackjackValue) {
 				Debug.Log ("CHECKING HAND 1 WIN");
 				hand1Status = Status.Win;
@@ -2073,7 +2080,7 @@ public class GameManager : MonoBehaviour
 			hand2Status = Status.Lose;
 			Blackjack (1, true);
 		}
-		else if (myScoreSplit > computerScore) {
+		else if (myScoreSplit > computerScore || myScoreSplit > blackjackValue) {
 			if (myScoreSplit <= blackjackValue) {
 				Debug.Log ("CHECKING HAND 2 WIN");
 				hand2Status = Status.Win;
@@ -2351,8 +2358,8 @@ public class GameManager : MonoBehaviour
 				hand1Status = Status.Win;
 				hand2Status = Status.Win;
 				isFirstHandFinished = true;
-				status = Status.Ready;
 				CheckScores();
+				yield break;
 			} else
 			{
 				Debug.Log("Split Hand 1 Blackjack");
@@ -2372,7 +2379,7 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// Net result. Main hand plus or minus bet, split hand plus or minus splitBet, then insurance:
-    /// a win adds 3× the stake and a loss takes 1×. The result has a floor of 0.
+    /// a win adds 2× the stake and a loss takes 1×. The result has a floor of 0.
     /// </summary>
     double CalculateNewBalance()
     {
@@ -2400,8 +2407,8 @@ public class GameManager : MonoBehaviour
         {
             if (isInsuranceBetWon)
             {
-                Debug.Log("INSURANCE WINNINGS: " + (insuranceBet + insuranceBet * 2));
-                newBalance += insuranceBet + (insuranceBet * 2);
+                Debug.Log("INSURANCE WINNINGS: " + (insuranceBet * 2));
+                newBalance += insuranceBet * 2;
             }
             else
             {
@@ -2634,9 +2641,7 @@ public class GameManager : MonoBehaviour
         currentCardCardScript = currentCard.GetComponent<Card>();
         currentCardSpriteRenderer = currentCard.GetComponent<SpriteRenderer>();
         currentCardSpriteRenderer.sprite = insuranceCardTest;
-        // whichCard still points at the earlier draw's slot, so this removes a different, unused
-        // card from the deck.
-        cards.RemoveAt(whichCard);
+        cards.Remove(insuranceCardTest);
         currentCardCardScript.original = currentCardSpriteRenderer.sprite;
         currentCard.name = currentCardSpriteRenderer.sprite.name;
 
@@ -2719,7 +2724,7 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Test deal with two fixed player cards and the fixed insurance card for the dealer. Each
-	/// fixed card still removes a random deck card at whichCard.
+	/// fixed card is removed from the deck by value.
 	/// </summary>
 	IEnumerator DealAcesCoRoutine() {
 
@@ -2739,7 +2744,7 @@ public class GameManager : MonoBehaviour
 		Card currentCardCardScript = currentCard.GetComponent<Card>();
 		SpriteRenderer currentCardSpriteRenderer = currentCard.GetComponent<SpriteRenderer>();
 		currentCardSpriteRenderer.sprite = card1AceTest;
-		cards.RemoveAt(whichCard);
+		cards.Remove(card1AceTest);
 		currentCardCardScript.original = currentCardSpriteRenderer.sprite;
 		currentCard.name = currentCardSpriteRenderer.sprite.name;
 
@@ -2754,7 +2759,7 @@ public class GameManager : MonoBehaviour
         currentCardCardScript = currentCard.GetComponent<Card>();
         currentCardSpriteRenderer = currentCard.GetComponent<SpriteRenderer>();
         currentCardSpriteRenderer.sprite = insuranceCardTest;
-        cards.RemoveAt(whichCard);
+        cards.Remove(insuranceCardTest);
         currentCardCardScript.original = currentCardSpriteRenderer.sprite;
         currentCard.name = currentCardSpriteRenderer.sprite.name;
 
@@ -2770,7 +2775,7 @@ public class GameManager : MonoBehaviour
         currentCardCardScript = currentCard.GetComponent<Card>();
         currentCardSpriteRenderer = currentCard.GetComponent<SpriteRenderer>();
         currentCardSpriteRenderer.sprite = card2AceTest;
-        cards.RemoveAt(whichCard);
+        cards.Remove(card2AceTest);
         currentCardCardScript.original = currentCardSpriteRenderer.sprite;
         currentCard.name = currentCardSpriteRenderer.sprite.name;
 
@@ -2826,10 +2831,10 @@ public class GameManager : MonoBehaviour
         currentCardSpriteRenderer.sortingOrder = 2;
 
         yield return new WaitForSeconds(0.70f);
+        CheckInsurance();
+
         //Open game panel UI
         UIManager.instance.OpenGamePanel ();
-
-        CheckInsurance();
 
         status = Status.Ready;
     }

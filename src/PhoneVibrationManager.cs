@@ -5,8 +5,7 @@ public class PhoneVibrationManager : MonoBehaviour
     public static PhoneVibrationManager instance;
 
     /// <summary>
-    /// Starts false on every launch; the saved "phoneVibrateOff" string is written but not read
-    /// here.
+    /// Read from the saved "phoneVibrateOff" string at start.
     /// </summary>
     bool isVibrateOff;
 
@@ -21,7 +20,7 @@ public class PhoneVibrationManager : MonoBehaviour
     #region Start
     void Start()
     {
-        
+        isVibrateOff = PlayerPrefs.GetString("phoneVibrateOff") == "True";
     }
 
     #endregion

@@ -87,8 +87,7 @@ public class UnityAds : MonoBehaviour
         }
         else
         {
-            // rewardZone stays set until a Finished result clears it, so a later call with no zone
-            // is still treated as rewarded if the previous reward ad never finished.
+            // rewardZone stays set until the ad's result clears it.
             rewardZone = true;
         }
 
@@ -136,8 +135,6 @@ public class UnityAds : MonoBehaviour
 
                 if (rewardZone)
                 {
-                    // Only the plain reward branch assigns this; after a bet, bonus or achievement
-                    // ad it is still 0 when passed to setCurrentAvailableBalance below.
                     double towerAutopilotFivePercentChance = 0;
                     if (isBetAd)
                     {
@@ -234,18 +231,17 @@ public class UnityAds : MonoBehaviour
                     
                         towerAutopilotFivePercentChance = double.Parse(currentText) + Constants.videoAdRewardMoney;
 
+                        // update double value for Tower Autopilots with 5% chance from ads
+                        if (GameManager.instance != null)
+                        {
+                            GameManager.instance.setCurrentAvailableBalance(towerAutopilotFivePercentChance);
+                        }
+
                         //return back to BettingPanel  
                         if (UIManager.instance != null && !UIManager.instance.allInButton.activeSelf)                             
                         {
                             UIManager.instance.OpenBetPanel();
                         }
-                    }
-
-
-                    // update double value for Tower Autopilots with 5% chance from ads
-                    if (GameManager.instance != null)
-                    {
-                        GameManager.instance.setCurrentAvailableBalance(towerAutopilotFivePercentChance);
                     }
 
                     if (UIManager.instance != null)
@@ -254,14 +250,6 @@ public class UnityAds : MonoBehaviour
                     }
 
                 }
-                // Every flag is reset only on Finished; after Skipped or Failed, isAdShowing and
-                // the reward flags stay as they were.
-                rewardZone = false;
-                isAdShowing = false;
-                isRewardedAd = false;
-                isBetAd = false;
-                isBonusAd = false;
-                isAchievementRewardAd = false;
 
                 // Restarts the AdTimer cycle so the next automatic ad waits another 60 seconds or
                 // 3 wins.
@@ -279,7 +267,18 @@ public class UnityAds : MonoBehaviour
                 Debug.Log("I swear this has never happened to me before");
                 break;
         }
+        // Every result clears the flags, so an unfinished ad pays nothing later.
+        ClearAdFlags();
+    }
 
+    public void ClearAdFlags()
+    {
+        rewardZone = false;
+        isAdShowing = false;
+        isRewardedAd = false;
+        isBetAd = false;
+        isBonusAd = false;
+        isAchievementRewardAd = false;
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 // Stand-in for the Google Play Games plug-in (sign-in, achievements, leaderboard). A local player
-// signs in on the next frame; reported progress and scores are kept in memory for the run.
+// signs in on the next frame; reported progress and scores are kept in memory for the run; the
+// achievements loaded are the game's, as the host hands them in, each with its reported progress.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +16,11 @@ namespace GooglePlayGames
         /// Set by a test to make the next sign-ins fail.
         /// </summary>
         public static bool failSignIn;
+
+        /// <summary>
+        /// The game's achievement ids, as the Play Console holds them. Set by the host.
+        /// </summary>
+        public static string[] achievementIds = new string[0];
 
         public static bool DebugLogEnabled { get; set; }
         public static PlayGamesPlatform Instance { get; private set; } = new PlayGamesPlatform();
@@ -68,7 +74,7 @@ namespace GooglePlayGames
 
         public void LoadAchievements(Action<IAchievement[]> callback)
         {
-            callback(progress.Select(p => (IAchievement)new Achievement(p.Key, p.Value)).ToArray());
+            callback(achievementIds.Select(id => (IAchievement)new Achievement(id, progress.TryGetValue(id, out double percent) ? percent : 0)).ToArray());
         }
 
         public void ShowLeaderboardUI()

@@ -125,6 +125,13 @@ public class LobbyJobTests
         Assert.Contains("InfoPanel/Text", Play.Screen);
         Play.Tap("WorldSelectManager.OpenPanelWithSound", "AchievementsPanel");
         Assert.True(GameObject.Find("WorldSelectManager/AchievementsPanel") != null);
+
+        // The next start sets the mixer as saved: music and effects muted.
+        Play.Tap("WorldSelectManager.ToggleBackgroundMusicButton");
+        Play.Restart("WorldSelect");
+        Play.Wait(.1f);
+        Assert.True(AudioManager.instance.audioMixer.GetFloat("BackgroundVolume", out music) && music == -80f);
+        Assert.True(AudioManager.instance.audioMixer.GetFloat("SFXVolume", out effects) && effects == -80f);
         Play.NoErrors();
     }
 }
@@ -174,6 +181,17 @@ public class BonusTests
         Play.Tap("DailyHourlyBonusManager.ClearPlayerPref");
         Assert.Equal(2000, PlayerDataStore.money);
         Assert.True(PlayerDataStore.isDailyAwardClaimable);
+
+        // At the table the doubled bonus adds to what is left to bet: 1,000 and 200 double 1,000.
+        Play.Table("Tarazed", "bs-5", "rh-6", "bc-K", "rd-7");
+        Play.Bet("1000");
+        Play.Deal();
+        Play.Tap("DailyHourlyBonusManager.OpenBonusAdPanel", "true");
+        Play.Tap("DailyHourlyBonusManager.BonusAdPanelWatchAdButton");
+        Play.Wait(.1f);
+        Assert.Equal("1,200", Play.Text("Balance/BalanceText"));
+        Play.Tap("GameManager.DoubleBtn");
+        Assert.Equal(2000, GameManager.instance.bet);
         Play.NoErrors();
     }
 }
@@ -188,33 +206,39 @@ public class AchievementTests
     [Fact]
     public void Achievements_FirstLaunchTakesPlayGamesProgressAndAClaimPaysTheReward()
     {
-        Play.Boot("WorldSelect", () =>
-        {
-            GooglePlayGames.PlayGamesPlatform.Instance.ReportProgress("CgkIqLChpPQDEAIQBQ", 50, success => { });
-            GooglePlayGames.PlayGamesPlatform.Instance.ReportProgress("CgkIqLChpPQDEAIQAg", 100, success => { });
-        });
+        // A new player: Play Games answers with the game's 38 achievements, none begun.
+        Play.Boot("WorldSelect");
         Play.Wait(1);
         Play.Tap("WorldSelectManager.OpenPanelWithSound", "AchievementsPanel");
         Assert.Equal(38, WorldSelectManager.instance.achievementsContentContainer.transform.childCount);
-        Assert.Equal(.5f, BlackjackAchievementManager.instance.achievementData[3].progressPercent);
+        Assert.Equal("0%", Row(0).progressPercentText.text);
 
-        // The completed one is listed first and can be claimed.
+        // One round completes the first; back in the lobby it is listed first and can be claimed.
+        Play.Tap("WorldSelectManager.PlayButton");
+        Play.Wait(10);
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.StayBtn");
+        Play.Wait(6);
+        Play.Tap("GameManager.BackBtn");
+        Play.Wait(3);
+        Play.Tap("WorldSelectManager.OpenPanelWithSound", "AchievementsPanel");
         BlackjackAchievement row = Row(0);
         Assert.Equal("Achievement 1", row.titleText.text);
         Assert.True(row.claimButton.interactable);
-        Assert.Equal("50%", Row(3).progressPercentText.text);
 
-        row.ClaimAchievementReward();
+        double money = PlayerDataStore.money;
+        Play.Tap("BlackjackAchievement.ClaimAchievementReward", "Achievement 1");
         Assert.True(WorldSelectManager.instance.achievementRewardDoubleAdPanel.activeSelf);
         Assert.True(PlayerDataStore.achievementsList[0].isClaimed);
         Play.Tap("WorldSelectManager.achievementRewardPanelCollectButton");
-        Assert.Equal(3000, PlayerDataStore.money);
+        Assert.Equal(money + 1000, PlayerDataStore.money);
         Assert.Equal("Achievement", ((System.Collections.Generic.Dictionary<string, string>)PlayFab.PlayFabClientAPI.cloudScriptCalls.Last().FunctionParameter)["objective"]);
 
         // The ad pays the reward twice.
         Play.Tap("WorldSelectManager.achievementRewardPanelDoubleAdButton");
         Play.Wait(.1f);
-        Assert.Equal(5000, PlayerDataStore.money);
+        Assert.Equal(money + 3000, PlayerDataStore.money);
 
         // At the next start the claimed one is listed last.
         Play.Restart("WorldSelect");

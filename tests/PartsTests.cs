@@ -88,6 +88,7 @@ public class SmallPartsTests
     public void Vibration_IsSavedAndOnlyVibratesWhenOn()
     {
         Play.Boot("WorldSelect");
+        Play.Wait(.1f);
         Play.Tap("PhoneVibrationManager.TogglePhoneVibrationButton");
         Assert.Equal("True", PlayerPrefs.GetString("phoneVibrateOff"));
         Play.Tap("PhoneVibrationManager.AttemptPhoneVibrate");
@@ -97,6 +98,13 @@ public class SmallPartsTests
         Assert.Single(Host.Log, "Log: Handheld.Vibrate");
         Play.Tap("PhoneVibrationManager.AttemptPhoneVibrate");
         Assert.Equal(2, Host.Log.Count(line => line == "Log: Handheld.Vibrate"));
+
+        // Switched off, it stays off at the next start.
+        Play.Tap("PhoneVibrationManager.TogglePhoneVibrationButton");
+        Play.Restart("WorldSelect");
+        Play.Wait(.1f);
+        Play.Tap("PhoneVibrationManager.AttemptPhoneVibrate");
+        Assert.DoesNotContain("Log: Handheld.Vibrate", Host.Log);
         Play.NoErrors();
     }
 
@@ -125,15 +133,21 @@ public class SmallPartsTests
     [Fact]
     public void FollowObjectAndWinAnimation_FollowTheTargetEndTheAnimationAndCountWins()
     {
-        Play.Table("Tarazed");
-        RectTransform target = new GameObject("Target", typeof(RectTransform)).GetComponent<RectTransform>();
-        target.localPosition = new Vector3(12, 0, 0);
-        FollowObject follower = new GameObject("Follower").AddComponent<FollowObject>();
-        follower.objectToFollowRectTransform = target;
+        // The game panel's buttons follow their layout slots, 5 units a frame.
+        Play.Table("Tarazed", "bs-8", "rh-8", "bc-1", "rd-7");
+        Play.Bet("100");
+        Play.Deal();
+        UIManager ui = UIManager.instance;
+        GameObject[] buttons = { ui.insuranceButton, ui.doubleButton, ui.stayButton, ui.hitButton, ui.splitButton };
+        GameObject[] slots = { ui.rectTrans1, ui.rectTrans2, ui.rectTrans3, ui.rectTrans4, ui.rectTrans5 };
+        for (int i = 0; i < buttons.Length; i++)
+            Assert.Equal(slots[i].transform.localPosition, buttons[i].transform.localPosition);
+        slots[1].transform.localPosition += new Vector3(12, 0, 0);
+        Vector3 from = buttons[1].transform.localPosition;
         Play.Wait(.02f);
-        Assert.Equal(new Vector3(5, 0, 0), follower.transform.localPosition);
+        Assert.Equal(from + new Vector3(5, 0, 0), buttons[1].transform.localPosition);
         Play.Wait(.04f);
-        Assert.Equal(target.localPosition, follower.transform.localPosition);
+        Assert.Equal(slots[1].transform.localPosition, buttons[1].transform.localPosition);
 
         GameManager.instance.checkScoreWin.SetActive(true);
         GameManager.instance.status = GameManager.Status.Wait;

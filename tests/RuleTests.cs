@@ -25,12 +25,14 @@ public class CardRuleTests
     [Fact]
     public void CardValues_FacesCountTenAndAcesElevenOrOne()
     {
-        // Two aces make 12; a jack would bust it, so the second ace drops to 1 as well.
+        // Two aces make 12, and may be split; a jack would bust it, so the second ace drops to 1
+        // as well.
         Play.Table("Tarazed", "bs-1", "rd-1", "bc-Q", "rh-7", "bs-J", "bc-9");
         Play.Bet("100");
         Play.Deal();
         Assert.Equal(new[] { 1, 11 }, Game.myCards.Select(c => c.GetComponent<Card>().score));
         Assert.Equal(12, Game.myScore);
+        Assert.True(Game.isSplitButtonValid);
         Hit();
         Assert.Equal(12, Game.myScore);
         Assert.Equal(10, Game.myCards[2].GetComponent<Card>().score);
@@ -38,6 +40,12 @@ public class CardRuleTests
         Assert.Equal(21, Game.myScore);
         Play.Wait(1);
         Assert.Equal(17, Game.computerScore);
+
+        // Vega's target is 22, and aces soften only above it.
+        Play.Table("Vega", "bs-1", "rd-1", "bc-Q", "rh-7");
+        Play.Bet("100");
+        Play.Deal();
+        Assert.Equal(22, Game.myScore);
         Play.NoErrors();
     }
 
@@ -62,6 +70,20 @@ public class CardRuleTests
         Assert.Equal(2, Game.computerCards.Count);
         Play.Wait(3);
         Assert.Equal(1900, PlayerDataStore.money);
+
+        // After a split, one busted hand does not stop the dealer: 14 draws to 19 against 17.
+        Play.Table("Tarazed", "bs-8", "rh-8", "bc-K", "rd-4", "bc-6", "rh-9", "bs-K", "rd-5");
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.Split");
+        Play.Wait(2);
+        Hit();
+        Play.Wait(1);
+        Play.Tap("GameManager.StayBtn");
+        Play.Wait(2);
+        Assert.Equal(19, Game.computerScore);
+        Play.Wait(8);
+        Assert.Equal(1800, PlayerDataStore.money);
         Play.NoErrors();
     }
 
@@ -91,10 +113,25 @@ public class CardRuleTests
         Assert.Equal(1000, Settle(1000, win, lose, true, false, false));
         // The split hand only counts after a split.
         Assert.Equal(1100, Settle(1000, win, lose, false, false, false));
-        // Insurance won pays 2:1 on top of its stake; lost, it costs the stake.
-        Assert.Equal(1050, Settle(1000, lose, none, false, true, true));
+        // Insurance won pays 2:1; lost, it costs the stake.
+        Assert.Equal(1000, Settle(1000, lose, none, false, true, true));
         Assert.Equal(850, Settle(1000, lose, none, false, true, false));
         Assert.Equal(0, Settle(120, lose, none, false, true, false));
+
+        // A hand over the target loses, even against a busted dealer on the same total: the first
+        // hand's 18 wins, the second's 24 loses to the dealer's 24.
+        Play.Table("Tarazed", "bs-8", "rh-8", "bc-K", "rd-4", "bc-K", "rh-6", "bs-K", "rd-K");
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.Split");
+        Play.Wait(2);
+        Play.Tap("GameManager.StayBtn");
+        Play.Tap("GameManager.HitBtn");
+        Play.Wait(2);
+        Assert.Equal(24, Game.computerScore);
+        Play.Wait(10);
+        Assert.Equal(2000, PlayerDataStore.money);
+        Play.NoErrors();
     }
 
     [Fact]
@@ -112,6 +149,15 @@ public class CardRuleTests
         PlayerPrefs.SetInt("maximumBet", 0);
         Play.Tap("GameManager.AllInBetBtn");
         Assert.Equal(2000, Game.bet);
+
+        // Insurance takes its stake from what is left: 500 more cannot double a bet of 1,000.
+        Play.Table("Tarazed", "bs-5", "rh-6", "bc-1", "rd-7");
+        Play.Bet("1000");
+        Play.Deal();
+        Play.Tap("GameManager.Insurance");
+        Play.Tap("GameManager.DoubleBtn");
+        Assert.Equal(1000, Game.bet);
+        Assert.Equal(MessageType.DoubleBet, UIManager.instance.messageType);
         Play.NoErrors();
     }
 
@@ -240,7 +286,8 @@ public class AchievementRuleTests
     [Fact]
     public void Sort_ListsClaimableFirstThenInProgressThenClaimed()
     {
-        Play.Boot("WorldSelect");
+        // Signed out, so the rows are built only by the call below.
+        Play.Boot("WorldSelect", () => GooglePlayGames.PlayGamesPlatform.failSignIn = true);
         Play.Wait(.1f);
         Manager.achievementData[5].isComplete = true;
         Manager.achievementData[5].isClaimed = true;
@@ -300,26 +347,29 @@ public class LobbyRuleTests
 public class AdRuleTests
 {
     [Fact]
-    public void UnityAdsResult_PaysOnlyWhenFinishedThenClearsTheFlags()
+    public void UnityAdsResult_PaysOnlyWhenFinishedAndEveryResultClearsTheFlags()
     {
         Play.Boot("WorldSelect");
         Play.Wait(.1f);
+        WorldSelectManager.instance.achievementRewardAmount = 300;
+        PlayfabDataStore.achievementID = "CgkIqLChpPQDEAIQAg";
         Advertisement.testResult = ShowResult.Skipped;
         Play.Tap("WorldSelectManager.RewardedAd");
         Play.Wait(.1f);
-        Assert.Equal(2000, PlayerDataStore.money);
-        Assert.True(UnityAds.instance.rewardZone);
         Advertisement.testResult = ShowResult.Failed;
-        UnityAds.instance.isAchievementRewardAd = true;
-        Play.Tap("WorldSelectManager.RewardedAd");
+        Play.Tap("WorldSelectManager.achievementRewardPanelDoubleAdButton");
+        Play.Wait(.1f);
+        Assert.Equal(2000, PlayerDataStore.money);
+        Assert.False(UnityAds.instance.rewardZone || UnityAds.instance.isAchievementRewardAd || UnityAds.instance.isAdShowing);
+
+        // The next automatic ad is not taken for a rewarded one: it waits for its timer.
+        Advertisement.testResult = ShowResult.Finished;
+        Play.Tap("UnityAds.ShowAd");
         Play.Wait(.1f);
         Assert.Equal(2000, PlayerDataStore.money);
 
         // Finished pays the achievement reward twice, and every flag is cleared.
-        Advertisement.testResult = ShowResult.Finished;
-        WorldSelectManager.instance.achievementRewardAmount = 300;
-        PlayfabDataStore.achievementID = "CgkIqLChpPQDEAIQAg";
-        Play.Tap("WorldSelectManager.RewardedAd");
+        Play.Tap("WorldSelectManager.achievementRewardPanelDoubleAdButton");
         Play.Wait(.1f);
         Assert.Equal(2600, PlayerDataStore.money);
         Assert.False(UnityAds.instance.rewardZone || UnityAds.instance.isAchievementRewardAd || UnityAds.instance.isAdShowing);
@@ -334,6 +384,12 @@ public class AdRuleTests
         appodeal.onRewardedVideoFinished(1, "reward");
         Assert.Equal(2000, PlayerDataStore.money);
 
+        // A video closed before its end leaves no flag set.
+        UnityAds.instance.rewardZone = true;
+        UnityAds.instance.isBetAd = true;
+        appodeal.onRewardedVideoClosed(false);
+        Assert.False(UnityAds.instance.isBetAd || UnityAds.instance.rewardZone);
+
         Play.Deal("AllInBetBtn");
         Play.Tap("GameManager.Insurance");
         UnityAds.instance.rewardZone = true;
@@ -343,6 +399,12 @@ public class AdRuleTests
         Assert.Equal(1000, GameManager.instance.insuranceBet);
         Assert.False(UIManager.instance.messagePanel.activeSelf);
         Assert.False(UnityAds.instance.isBetAd || UnityAds.instance.rewardZone);
+
+        // A bonus paid by the video adds to what is left to play with.
+        UnityAds.instance.rewardZone = true;
+        UnityAds.instance.isBonusAd = true;
+        appodeal.onRewardedVideoFinished(1, "reward");
+        Assert.Equal(4000, GameManager.instance.getCurrentAvailableBalance());
         Play.NoErrors();
     }
 }

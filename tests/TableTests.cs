@@ -107,6 +107,14 @@ public class TableTests
         // The table is reset for the next round, with the last bet placed again.
         Assert.Empty(Game.myCards);
         Assert.Equal(100, Game.bet);
+
+        // A natural ends the round: a Double during the payout is refused.
+        Play.Table("Tarazed", "bs-1", "rh-K", "bc-9", "rd-7");
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.DoubleBtn");
+        Play.Wait(6);
+        Assert.Equal(2100, PlayerDataStore.money);
         Play.NoErrors();
     }
 
@@ -155,6 +163,35 @@ public class TableTests
         Play.Wait(10);
         Assert.Equal(2100, PlayerDataStore.money);
 
+        // A doubled first hand (3 and a 9) stands alone: the second (2) still hits twice.
+        Play.Table("Tarazed", "bs-8", "rh-8", "bc-K", "rd-7", "rh-3", "bc-2", "bs-9", "rd-5", "bc-5");
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.Split");
+        Play.Wait(2);
+        Play.Tap("GameManager.DoubleBtn");
+        Play.Wait(1);
+        Play.Tap("GameManager.HitBtn");
+        Play.Wait(1);
+        Play.Tap("GameManager.HitBtn");
+        Play.Wait(1);
+        Assert.Equal(4, Game.myCardsSplit.Count);
+        Play.Tap("GameManager.StayBtn");
+        Play.Wait(10);
+        Assert.Equal(2300, PlayerDataStore.money);
+
+        // The first hand stands on 12 with the second already on 21: the dealer's 16 draws to 21.
+        Play.Table("Tarazed", "bs-10", "rh-10", "bc-K", "rd-6", "bs-2", "rh-1", "bc-5");
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.Split");
+        Play.Wait(2);
+        Play.Tap("GameManager.StayBtn");
+        Play.Wait(2);
+        Assert.Equal(21, Game.computerScore);
+        Play.Wait(8);
+        Assert.Equal(1900, PlayerDataStore.money);
+
         // A bet of 1,500 cannot be split from 2,000 without the ad.
         Play.Table("Tarazed", "bs-8", "rh-8", "bc-K", "rd-7", "rh-10", "bc-9");
         Play.Bet("1000");
@@ -181,7 +218,7 @@ public class TableTests
         Assert.Equal("1,850", Play.Text("Balance/BalanceText"));
         Play.Tap("GameManager.StayBtn");
         Play.Wait(6);
-        Assert.Equal(2050, PlayerDataStore.money);
+        Assert.Equal(2000, PlayerDataStore.money);
 
         // All in leaves nothing for insurance: the ad pays for it.
         Play.Table("Tarazed", "bs-10", "rh-9", "bc-1", "rd-K");
@@ -194,7 +231,7 @@ public class TableTests
         Assert.Equal(3000, PlayerDataStore.money);
         Play.Tap("GameManager.StayBtn");
         Play.Wait(6);
-        Assert.Equal(4000, PlayerDataStore.money);
+        Assert.Equal(3000, PlayerDataStore.money);
         Play.NoErrors();
     }
 
@@ -230,11 +267,14 @@ public class TableTests
     }
 
     [Fact]
-    public void Back_MidRoundForfeitsTheBetSavesAndReturnsToTheLobby()
+    public void Back_MidRoundForfeitsTheStakesOnceSavesAndReturnsToTheLobby()
     {
-        Play.Table("Tarazed", "bs-10", "rh-9", "bc-K", "rd-8");
+        // Leaving while the dealer plays: the round does not settle again during the fade.
+        Play.Table("Tarazed", "bs-10", "rh-6", "bc-K", "rd-8");
         Play.Bet("500");
         Play.Deal();
+        Play.Wait(2);
+        Play.Tap("GameManager.StayBtn");
         Play.Tap("GameManager.BackBtn");
         Assert.Equal(1500, PlayerDataStore.money);
         Play.Wait(1.5f);
@@ -242,6 +282,25 @@ public class TableTests
         Assert.Equal("1,500", Play.Text("WorldSelectManager/BalanceText"));
         Play.Restart("WorldSelect");
         Assert.Equal(1500, PlayerDataStore.money);
+
+        // Both split hands are forfeited.
+        Play.Table("Tarazed", "bs-8", "rh-8", "bc-K", "rd-7", "rh-10", "bc-9");
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.Split");
+        Play.Wait(2);
+        Play.Tap("GameManager.BackBtn");
+        Assert.Equal(1800, PlayerDataStore.money);
+
+        // Once the round has settled, leaving while its result shows takes nothing.
+        Play.Table("Tarazed", "bs-10", "rh-9", "bc-K", "rd-8");
+        Play.Bet("100");
+        Play.Deal();
+        Play.Tap("GameManager.StayBtn");
+        Play.Wait(3);
+        Assert.True(Game.checkScoreWin.activeSelf);
+        Play.Tap("GameManager.BackBtn");
+        Assert.Equal(2100, PlayerDataStore.money);
         Play.NoErrors();
     }
 
@@ -263,6 +322,9 @@ public class TableTests
             Play.Wait(1);
             string[] cards = Names(Game.myCards).Concat(Names(Game.computerCards)).ToArray();
             Assert.All(deal.Skip(1), card => Assert.Contains(card, cards));
+            // Only the drawn cards leave the 20-card deck; the fixed ones are not in it.
+            Assert.Equal(20, Game.cards.Count + cards.Count(card => !deal.Contains(card)));
+            Assert.Equal(deal[0] != "DealSplit" && deal[0] != "DealPush", UIManager.instance.insuranceButton.activeSelf);
         }
         Play.Tap("GameManager.StayBtn");
         Play.Wait(4);
