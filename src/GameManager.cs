@@ -805,7 +805,8 @@ public class GameManager : MonoBehaviour
                 SetHandOpacity(1, Color.white);
 
                 UIManager.instance.doubleButton.GetComponent<Button>().interactable = true;
-                // When hand 2 already equals the target score, it stands at once and the dealer plays.
+                // When hand 2 already equals the target score, it stands at once and the dealer
+                // plays.
                 if (myScoreSplit == blackjackValue)
                 {
                     StayBtn();
@@ -883,7 +884,8 @@ public class GameManager : MonoBehaviour
 	}
 
     /// <summary>
-    /// Callback once the hole card is face up. The dealer then draws on its own.
+    /// Callback once the hole card is face up. The dealer then draws on its own, unless Back has
+    /// ended the round.
     /// </summary>
     public void CardOpened() {
         if (status == Status.Wait)
