@@ -243,12 +243,7 @@ public class AppodealAdsController : MonoBehaviour, AppodealAds.Unity.Common.IRe
 		}
 		// Every ad flag is cleared after each finished video, whether or not a reward was paid, so
 		// the next ad starts from a clean state.
-		UnityAds.instance.rewardZone = false;
-		UnityAds.instance.isAdShowing = false;
-		UnityAds.instance.isRewardedAd = false;
-		UnityAds.instance.isBetAd = false;
-		UnityAds.instance.isBonusAd = false;
-		UnityAds.instance.isAchievementRewardAd = false;
+		UnityAds.instance.ClearAdFlags();
 		UnityAds.instance.isAdReadyToShow = false;
 		StartCoroutine(DelayedBoolChange());
 	}
