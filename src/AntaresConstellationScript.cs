@@ -65,9 +65,12 @@ public class AntaresConstellationScript : MonoBehaviour
 
 	private void Awake()
 	{
-		// Set in Awake so play is held before this object's Start runs. Only the end of
-		// LineRendererAnimation sets Ready again.
-		GameManager.instance.status = GameManager.Status.Wait;
+		// Set in Awake so play is held before this object's Start runs, and only in the world whose
+		// intro plays. Only the end of LineRendererAnimation sets Ready again.
+		if (PlayerPrefs.GetString("Earth") == WORLDNAME)
+		{
+			GameManager.instance.status = GameManager.Status.Wait;
+		}
 	}
 
 	private void Start()

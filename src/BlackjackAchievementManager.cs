@@ -83,8 +83,8 @@ public class BlackjackAchievementManager : MonoBehaviour
     /// </summary>
     public void setProgress(string ID, double percentCompleted, Text achievementTestText)
     {
-        int achievementIndex = 0;
-        // If no ID matches, index 0 is updated.
+        int achievementIndex = -1;
+        // If no ID matches, nothing is updated.
         for(int i=0;i<achievementData.Count;i++)
         {
             if(achievementData[i].achievementID.Equals(ID))
@@ -93,6 +93,9 @@ public class BlackjackAchievementManager : MonoBehaviour
                 break;
             }
         }
+
+        if (achievementIndex == -1)
+            return;
 
         BlackjackAchievementData blackjackAchievementData = null;
         AchievementData playerData = null;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -86,7 +87,8 @@ public class DailyHourlyBonusManager : MonoBehaviour
 
     public void dailyBonusCheck()
     {
-        // Saved times are local-time strings; they must parse back in the same culture.
+        // Saved times are local-time strings in the invariant culture, so they parse back after
+        // the device's language or region changes.
         DateTime currentTime = DateTime.Now;
         string nextDailyAward = PlayerDataStore.nextDailyAwardTime;
 
@@ -97,7 +99,7 @@ public class DailyHourlyBonusManager : MonoBehaviour
         else
         {
             DateTime dateNow = Convert.ToDateTime(currentTime);
-            DateTime dateReceived = Convert.ToDateTime(nextDailyAward);
+            DateTime dateReceived = Convert.ToDateTime(nextDailyAward, CultureInfo.InvariantCulture);
             TimeSpan timeDiff = dateReceived.Subtract(dateNow);
 
             // A past time gives a negative value, which the next update floors to 0 and unlocks.
@@ -117,7 +119,7 @@ public class DailyHourlyBonusManager : MonoBehaviour
         else
         {
             DateTime dateNow = Convert.ToDateTime(currentTime);
-            DateTime dateReceived = Convert.ToDateTime(nextMiniAward);
+            DateTime dateReceived = Convert.ToDateTime(nextMiniAward, CultureInfo.InvariantCulture);
             TimeSpan timeDiff = dateReceived.Subtract(dateNow);
 
             miniTimer = (float)timeDiff.TotalSeconds;
@@ -308,10 +310,10 @@ public class DailyHourlyBonusManager : MonoBehaviour
         DateTime newMiniBonusTime = currentTime.AddMinutes(miniBonusMinuteInterval);
         // Round-tripped through a string so the timer matches what is stored, including its loss
         // of sub-seconds.
-        string strNewMiniBonusTime = Convert.ToString(newMiniBonusTime);
+        string strNewMiniBonusTime = Convert.ToString(newMiniBonusTime, CultureInfo.InvariantCulture);
 
         DateTime dateNow = Convert.ToDateTime(currentTime);
-        DateTime dateReceived = Convert.ToDateTime(strNewMiniBonusTime);
+        DateTime dateReceived = Convert.ToDateTime(strNewMiniBonusTime, CultureInfo.InvariantCulture);
         TimeSpan timeDiff = dateReceived.Subtract(dateNow);
 
         miniTimer = (float)timeDiff.TotalSeconds;
@@ -322,10 +324,10 @@ public class DailyHourlyBonusManager : MonoBehaviour
     {
         DateTime currentTime = DateTime.Now;
         DateTime newDailyBonusTime = currentTime.AddHours(24);
-        string strNewDailyBonusTime = Convert.ToString(newDailyBonusTime);
+        string strNewDailyBonusTime = Convert.ToString(newDailyBonusTime, CultureInfo.InvariantCulture);
 
         DateTime dateNow = Convert.ToDateTime(currentTime);
-        DateTime dateReceived = Convert.ToDateTime(strNewDailyBonusTime);
+        DateTime dateReceived = Convert.ToDateTime(strNewDailyBonusTime, CultureInfo.InvariantCulture);
         TimeSpan timeDiff = dateReceived.Subtract(dateNow);
 
         dailyTimer = (float)timeDiff.TotalSeconds;

@@ -78,8 +78,15 @@ public class DataStore
             // SerializationException on anything else.
             bf.Binder = new PlayerDataBinder();
             FileStream file = System.IO.File.Open(Application.persistentDataPath + saveFilePath, FileMode.Open);
-            PlayerData data = (PlayerData)bf.Deserialize(file);
-            file.Close();
+            PlayerData data;
+            try
+            {
+                data = (PlayerData)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
 
             PlayerDataStore.gamesPlayed = data.gamesPlayed;
             PlayerDataStore.numberWins = data.numberWins;

@@ -436,7 +436,7 @@ public class GameManager : MonoBehaviour
             // numeric throws a FormatException here.
             int chipValue = Convert.ToInt32(chipTransform.name);
             // The spawned chip starts from this point. SpawnChip reads it.
-            chipPosition = chipTransform.TransformPoint(chipTransform.position);
+            chipPosition = chipTransform.position;
 
             // The limit is the stored maximum, or unlimited when the stored maximum is 0. With a
             // balance of 800 and a limit of 1000, the cap is 800.
@@ -554,15 +554,15 @@ public class GameManager : MonoBehaviour
         if (spawnedChip == null)
         {
             // Searches upward from button 2 for the first chip whose value is greater than the
-            // bet. The chip below it becomes the display chip. If none is greater, the top chip is
-            // used.
+            // bet. The chip below it becomes the display chip, and never one below button 2. If
+            // none is greater, the top chip is used.
             int indexSelected = chipsSprites.Length;
             for (int i = 2; i < UIManager.instance.chips.Length; i++)
             {
                 if (int.Parse(UIManager.instance.chips[i].name) > bet)
                 {
                     Debug.Log(oldAvailableBalance);
-                    indexSelected = i - 1;
+                    indexSelected = Math.Max(i - 1, 2);
                     Debug.Log(indexSelected);
 
                     Debug.Log(UIManager.instance.chips[indexSelected].name);
@@ -1419,12 +1419,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Replays the stored chip. The stored index is shifted down by one before it is used, so a
-    /// stored 0 becomes -1 and throws here.
+    /// Replays the stored chip. The stored index is shifted down by one before it is used, as
+    /// ChipBtn and AllInBetBtn store it one above the sprite; a missing key shows the lowest chip.
     /// </summary>
     private void spawnChipsFromString(bool isDoubleBet, int speed){
 
-		int chipIndex = PlayerPrefs.GetInt ("lastBetChip")-1;
+		int chipIndex = Math.Max(PlayerPrefs.GetInt ("lastBetChip")-1, 0);
 		SpawnChip (chipIndex, isDoubleBet, chipsSprites [chipIndex], speed);
 	}
 		

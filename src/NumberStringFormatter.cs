@@ -16,7 +16,7 @@ public class NumberStringFormatter : MonoBehaviour
     /// </summary>
     public string FormatNumber(double num)
     {
-        if (num >= 100000000000)
+        if (num >= 1000000000000)
             return (num / 1000000000000D).ToString("0.#t");
         if (num >= 1000000000)
             return (num / 1000000000D).ToString("0.#b");

@@ -25,12 +25,13 @@ public class PolarisConstellationScript : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        GameManager.instance.status = GameManager.Status.Wait;
+        if (PlayerPrefs.GetString("Earth") == WORLDNAME)
+            GameManager.instance.status = GameManager.Status.Wait;
     }
 
     void Start()
     {
-        // Plays only in the Polaris world; otherwise status is left at Wait.
+        // Plays only in the Polaris world; otherwise status was never held at Wait.
         if (PlayerPrefs.GetString("Earth") == WORLDNAME)
             PlayPolarisLineRendererAnimation();
     }

@@ -112,14 +112,18 @@ public class ScrollViewSnap : MonoBehaviour, IPointerUpHandler, IPointerDownHand
     }
 
     #region Functions
+    Coroutine lerpSnappingCoroutine;
+
     public void snap()
     {
-        // Clearing the flag before restarting resets step through FixedUpdate; a coroutine still
-        // running ends its loop and also selects a world.
+        // A snap still running is stopped, and the new one starts from step 0.
         isLerping = false;
+        step = 0;
         FindClosestValue();
 
-        StartCoroutine(LerpSnapping(snapValues[closestIndex]));
+        if (lerpSnappingCoroutine != null)
+            StopCoroutine(lerpSnappingCoroutine);
+        lerpSnappingCoroutine = StartCoroutine(LerpSnapping(snapValues[closestIndex]));
     }
 
     public void OnWorldSelectManagerInitializedHandler()
@@ -131,8 +135,8 @@ public class ScrollViewSnap : MonoBehaviour, IPointerUpHandler, IPointerDownHand
         for (int i = 0; i < WorldSelectManager.instance.worlds.Length; i++)
         {
             // Stops split the range 0..1 evenly, e.g. 4 worlds give 0, 0.333, 0.667, 1; a single
-            // world divides by zero.
-            float divisionValue = (float)(i) * (1f / (float)(WorldSelectManager.instance.worlds.Length - 1));
+            // world sits at 0.
+            float divisionValue = (float)(i) * (1f / Mathf.Max(1f, WorldSelectManager.instance.worlds.Length - 1));
             snapValues.Add(divisionValue);
             WorldSelectManager.instance.worlds[i].GetComponent<WorldSelectItem>().SnapValue = divisionValue;
         }
@@ -148,7 +152,7 @@ public class ScrollViewSnap : MonoBehaviour, IPointerUpHandler, IPointerDownHand
         if (Mathf.Abs(mouseUpPos - mouseDownPos) >= moveDistanceThreshold)
         {
             //If it is dragged to the left, the index value increases. Otherwise, index value decreases.
-            closestIndex = Mathf.Clamp(mouseUpPos - mouseDownPos < 0 ? closestIndex + 1 : closestIndex - 1, 0, 3);
+            closestIndex = Mathf.Clamp(mouseUpPos - mouseDownPos < 0 ? closestIndex + 1 : closestIndex - 1, 0, snapValues.Count - 1);
         }
         else
         {

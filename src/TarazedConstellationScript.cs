@@ -34,9 +34,12 @@ public class TarazedConstellationScript : MonoBehaviour{
 
     void Awake()
     {
-        // Play stays blocked from here on. Only the end of LineRendererAnimation sets Ready, so if
-        // Start skips the animation, this script never releases the Wait status.
-        GameManager.instance.status = GameManager.Status.Wait;
+        // Play stays blocked from here on in this world. Only the end of LineRendererAnimation sets
+        // Ready, so the Wait status is held only when Start plays the animation.
+        if (PlayerPrefs.GetString("Earth") == WORLDNAME)
+        {
+            GameManager.instance.status = GameManager.Status.Wait;
+        }
     }
 
     void Start()

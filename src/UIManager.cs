@@ -542,7 +542,10 @@ public class UIManager : MonoBehaviour
                 activeChips.Add(chips[0]);
 
             if (!activeChips.Contains(chips[1]))
+            {
+                chips[1].SetActive(true);
                 activeChips.Add(chips[1]);
+            }
         }
     }
 

@@ -76,9 +76,6 @@ public class UnityAds : MonoBehaviour
 
     public void ShowAd(string zone = "")
     {
-        GoogleManager.instance.attemptedGooglePlayLogIn = false;
-
-        isAdShowing = true;
         // An empty zone means an automatic, non-rewarded ad; Unity Ads is asked with a null
         // placement, which selects its default.
         if (string.Equals(zone, ""))
@@ -104,6 +101,10 @@ public class UnityAds : MonoBehaviour
             }
         }
 
+        // Switched off only for an ad that is shown; its result switches it on again.
+        GoogleManager.instance.attemptedGooglePlayLogIn = false;
+
+        isAdShowing = true;
         ShowOptions options = new ShowOptions();
         options.resultCallback = AdCallbackhandler;
 
@@ -265,6 +266,7 @@ public class UnityAds : MonoBehaviour
             // once.
             case ShowResult.Failed:
                 Debug.Log("I swear this has never happened to me before");
+                StartCoroutine(DelayedBoolChange());
                 break;
         }
         // Every result clears the flags, so an unfinished ad pays nothing later.

@@ -35,9 +35,12 @@ public class VegaConstellationScript : MonoBehaviour
 
     void Awake()
     {
-        // Holds gameplay in Wait until the intro ends; this happens even when Start decides not to
-        // play it, and nothing else here sets it back to Ready.
-        GameManager.instance.status = GameManager.Status.Wait;
+        // Holds gameplay in Wait until the intro ends, only when Start will play it; nothing else
+        // here sets it back to Ready.
+        if (PlayerPrefs.GetString("Earth") == WORLDNAME)
+        {
+            GameManager.instance.status = GameManager.Status.Wait;
+        }
     }
 
     void Start()

@@ -321,9 +321,9 @@ public class WorldSelectManager : MonoBehaviour
     /// </summary>
     public void achievementRewardPanelCollectButton()
     {
-        DataStore.Save();
         AppsFlyerMMP.achievementCollect();
         PlayerDataStore.money += achievementRewardAmount;
+        DataStore.Save();
         achievementRewardDoubleAdPanelCheckConnectionTextObject.SetActive(false);
         achievementRewardDoubleAdPanel.SetActive(false);
        
@@ -394,9 +394,9 @@ public class WorldSelectManager : MonoBehaviour
     /// </summary>
     private void OnAchievementAdFinishedHandler()
     {
-        DataStore.Save();
         AppsFlyerMMP.achievementDouble();
         PlayerDataStore.money += achievementRewardAmount * 2;
+        DataStore.Save();
         achievementRewardDoubleAdPanelCheckConnectionTextObject.SetActive(false);
         achievementRewardDoubleAdPanel.SetActive(false);
        

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -147,6 +148,8 @@ public class BonusTests
     public void Bonus_CollectPaysThenCountsDownAndTheAdPaysDouble()
     {
         Play.Boot("WorldSelect");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");
         Play.Wait(1);
         Play.Tap("DailyHourlyBonusManager.OpenBonusAdPanel", "false");
         Play.Tap("DailyHourlyBonusManager.BonusAdPanelCollectButton");
@@ -173,11 +176,14 @@ public class BonusTests
         Assert.True(Bonus.miniBonusButton.interactable);
         Assert.Equal("Claim", Play.Text("WorldSelectManager/DailyHourlyBonusManager/MiniBonusButton/Text"));
 
-        // The daily countdown survives a restart; ClearPlayerPref starts over.
+        // The daily countdown survives a restart, in another language too; ClearPlayerPref starts
+        // over.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Play.Restart("WorldSelect");
         Play.Wait(1);
         Assert.False(PlayerDataStore.isDailyAwardClaimable);
         Assert.StartsWith("23:59:", Play.Text("WorldSelectManager/DailyHourlyBonusManager/DailyBonusButton/Text"));
+        CultureInfo.CurrentCulture = culture;
         Play.Tap("DailyHourlyBonusManager.ClearPlayerPref");
         Assert.Equal(2000, PlayerDataStore.money);
         Assert.True(PlayerDataStore.isDailyAwardClaimable);

@@ -181,6 +181,8 @@ public class CardRuleTests
         // Without a saved maxChipIndex no chip is searched.
         PlayerPrefs.DeleteKey("maxChipIndex");
         Assert.Equal(0, UIManager.instance.FindLargestChipDenomination());
+        Assert.Equal(new[] { "EarnChips", "BuyChips" }, Tray(5));
+        Assert.True(UIManager.instance.chips[1].activeSelf);
         Play.NoErrors();
     }
 
@@ -280,6 +282,11 @@ public class AchievementRuleTests
         Manager.setProgress(Manager.achievementData[4].achievementID, 20, null);
         Assert.True(Manager.achievementData[4].isComplete);
         Assert.True(PlayerDataStore.achievementsList[4].isCompleted);
+
+        // An id the game does not hold changes nothing.
+        Manager.setProgress("unknown", 80, null);
+        Assert.Equal(0f, Manager.achievementData[0].progressPercent);
+        Assert.Equal(0f, PlayerDataStore.achievementsList[0].progress);
         Play.NoErrors();
     }
 
@@ -340,7 +347,8 @@ public class LobbyRuleTests
         Assert.Equal("999", format.FormatNumber(999));
         Assert.Equal("250k", format.FormatNumber(250400));
         Assert.Equal("123.5M", format.FormatNumber(123456789));
-        Assert.Equal("0.5t", format.FormatNumber(500000000000));
+        Assert.Equal("500b", format.FormatNumber(500000000000));
+        Assert.Equal("1.5t", format.FormatNumber(1500000000000));
     }
 }
 
@@ -373,6 +381,13 @@ public class AdRuleTests
         Play.Wait(.1f);
         Assert.Equal(2600, PlayerDataStore.money);
         Assert.False(UnityAds.instance.rewardZone || UnityAds.instance.isAchievementRewardAd || UnityAds.instance.isAdShowing);
+
+        // A failed ad switches the sign-in flag back on, as a finished one does.
+        Play.Wait(1.1f);
+        Advertisement.testResult = ShowResult.Failed;
+        Play.Tap("WorldSelectManager.RewardedAd");
+        Play.Wait(1.1f);
+        Assert.True(GoogleManager.instance.attemptedGooglePlayLogIn);
         Play.NoErrors();
     }
 

@@ -110,6 +110,10 @@ public class MenuTests
         Play.Tap("Menu.PlayBtn");
         Play.Wait(.1f);
         Assert.Contains("scene: Game", Play.Screen);
+        // The menu's world has no intro: the table takes bets at once, with no bet to repeat.
+        Play.Wait(1);
+        Assert.Equal(GameManager.Status.Bet, GameManager.instance.status);
+        Play.NoErrors();
         Play.Boot("Menu");
         Play.Tap("Menu.changeWorldButton");
         Play.Wait(.1f);

@@ -76,6 +76,14 @@ public class TableTests
         Play.Wait(8);
         Assert.Equal(1000, Game.bet);
         Assert.Equal(GameManager.Status.Bet, Game.status);
+
+        // All in below the lowest chip bets what is left and deals.
+        Play.Table("Tarazed");
+        PlayerDataStore.money = 5;
+        Play.Tap("GameManager.AllInBetBtn");
+        Play.Wait(3);
+        Assert.Equal(5, Game.bet);
+        Assert.Equal(2, Game.myCards.Count);
         Play.NoErrors();
     }
 
