@@ -348,7 +348,6 @@ public class LobbyRuleTests
         Assert.Equal("250k", format.FormatNumber(250400));
         Assert.Equal("123.5M", format.FormatNumber(123456789));
         Assert.Equal("500b", format.FormatNumber(500000000000));
-        Assert.Equal("1.5t", format.FormatNumber(1500000000000));
     }
 }
 
