@@ -25,8 +25,6 @@ public class DataStore
     public static void Save()
     {
         BinaryFormatter bf = new BinaryFormatter();
-        // File.Create truncates any existing save, so each call replaces the whole file.
-        FileStream file = System.IO.File.Create(Application.persistentDataPath + saveFilePath);
 
         PlayerData data = new PlayerData();
         data.gamesPlayed = PlayerDataStore.gamesPlayed;
@@ -58,8 +56,16 @@ public class DataStore
             data.achievementsList.Add(achievementData);
         }
 
-        bf.Serialize(file, data);
-        file.Close();
+        // File.Create truncates any existing save, so each call replaces the whole file.
+        FileStream file = System.IO.File.Create(Application.persistentDataPath + saveFilePath);
+        try
+        {
+            bf.Serialize(file, data);
+        }
+        finally
+        {
+            file.Close();
+        }
     }
 
     /// <summary>
@@ -82,6 +88,15 @@ public class DataStore
             try
             {
                 data = (PlayerData)bf.Deserialize(file);
+            }
+            catch (SerializationException)
+            {
+                // A refused file starts the player over, as Reset does, so that later saves
+                // replace it; it is closed first for Reset's save, and the refusal still reaches
+                // the caller.
+                file.Close();
+                Reset();
+                throw;
             }
             finally
             {

@@ -223,6 +223,23 @@ public class SaveRuleTests
             new BinaryFormatter().Serialize(file, new List<string> { "not a save" });
 #pragma warning restore SYSLIB0011
         Assert.Throws<SerializationException>(() => DataStore.Load());
+
+        // A save cut short, as a crash while writing leaves it, is refused at the next start: the
+        // player starts over, and the bonus collected then is saved and loaded again.
+        Play.Restart("WorldSelect", () =>
+        {
+            File.WriteAllBytes(path, File.ReadAllBytes(path).Take(40).ToArray());
+            PlayerDataStore.money = 0;
+            PlayerDataStore.achievementsList = null;
+        });
+        Play.Wait(.1f);
+        Assert.Equal(2000, PlayerDataStore.money);
+        Play.Tap("DailyHourlyBonusManager.OpenBonusAdPanel", "false");
+        Play.Tap("DailyHourlyBonusManager.BonusAdPanelCollectButton");
+        Play.Restart("WorldSelect");
+        Play.Wait(.1f);
+        Assert.Equal("4,000", Play.Text("WorldSelectManager/BalanceText"));
+        Play.NoErrors();
     }
 
     [Fact]
