@@ -62,7 +62,7 @@ public class BlackjackAchievementManager : MonoBehaviour
             // Clamped fraction; e.g. 3 of 10 gives 0.3, and 12 of 10 gives 1.
             blackjackAchievementData.progressPercent = Mathf.Clamp01((float)
             blackjackAchievementData.currentProgress
-                / (float)blackjackAchievementData.progressCompletionAmount);
+                / blackjackAchievementData.progressCompletionAmount);
 
             playerData.progress = blackjackAchievementData.progressPercent;
 

@@ -440,7 +440,7 @@ public class GameManager : MonoBehaviour
 
             // The limit is the stored maximum, or unlimited when the stored maximum is 0. With a
             // balance of 800 and a limit of 1000, the cap is 800.
-            double betLimit = PlayerPrefs.GetInt("maximumBet") == 0 ? Double.MaxValue : (double)PlayerPrefs.GetInt("maximumBet");
+            double betLimit = PlayerPrefs.GetInt("maximumBet") == 0 ? Double.MaxValue : PlayerPrefs.GetInt("maximumBet");
             double currentBetLimit = PlayerDataStore.money >= betLimit ? betLimit : PlayerDataStore.money;
 
             if (status == Status.Bet)
@@ -525,7 +525,7 @@ public class GameManager : MonoBehaviour
         isAllInBet = true;
 
         double playerBalance = PlayerDataStore.money;
-        maximumBet = PlayerPrefs.GetInt("maximumBet") == 0 ? Double.MaxValue : (double)PlayerPrefs.GetInt("maximumBet");
+        maximumBet = PlayerPrefs.GetInt("maximumBet") == 0 ? Double.MaxValue : PlayerPrefs.GetInt("maximumBet");
         bet = playerBalance < maximumBet ? playerBalance : maximumBet;
 
         double oldAvailableBalance = currentAvailableMoney;

@@ -136,7 +136,7 @@ public class ScrollViewSnap : MonoBehaviour, IPointerUpHandler, IPointerDownHand
         {
             // Stops split the range 0..1 evenly, e.g. 4 worlds give 0, 0.333, 0.667, 1; a single
             // world sits at 0.
-            float divisionValue = (float)(i) * (1f / Mathf.Max(1f, WorldSelectManager.instance.worlds.Length - 1));
+            float divisionValue = i * (1f / Mathf.Max(1f, WorldSelectManager.instance.worlds.Length - 1));
             snapValues.Add(divisionValue);
             WorldSelectManager.instance.worlds[i].GetComponent<WorldSelectItem>().SnapValue = divisionValue;
         }

@@ -151,10 +151,10 @@ public class WorldSelectManager : MonoBehaviour
         {
             this.gamesPlayedAmountText.text = PlayerDataStore.gamesPlayed.ToString("n0");
             this.numberWinsAmountText.text = string.Format("{0} ({1}%)", PlayerDataStore.numberWins.ToString("n0"),
-                (((float) (PlayerDataStore.numberWins) / (float) (PlayerDataStore.gamesPlayed)) * 100f).ToString("F0"));
+                ((float)PlayerDataStore.numberWins / PlayerDataStore.gamesPlayed * 100f).ToString("F0"));
 
             this.numberBlackjacksAmountText.text = string.Format("{0} ({1}%)", PlayerDataStore.numberBlackjacks.ToString("n0"),
-                (((float)(PlayerDataStore.numberBlackjacks) / (float)(PlayerDataStore.gamesPlayed)) * 100f).ToString("F0"));
+                ((float)PlayerDataStore.numberBlackjacks / PlayerDataStore.gamesPlayed * 100f).ToString("F0"));
         }
         else
         {
