@@ -39,11 +39,8 @@ public class BlackjackAchievementManager : MonoBehaviour
     /// </summary>
     public void IncrementProgress(string ID, int amount, int achievementIndex)
     {
-        BlackjackAchievementData blackjackAchievementData = null;
-        AchievementData playerData = null;
-
-        blackjackAchievementData = achievementData[achievementIndex];
-        playerData = PlayerDataStore.achievementsList[achievementIndex];
+        BlackjackAchievementData blackjackAchievementData = achievementData[achievementIndex];
+        AchievementData playerData = PlayerDataStore.achievementsList[achievementIndex];
 
         // A mismatch is only logged; the update still goes ahead on the indexed entry.
         if (blackjackAchievementData.achievementID != playerData.ID)
@@ -97,11 +94,8 @@ public class BlackjackAchievementManager : MonoBehaviour
         if (achievementIndex == -1)
             return;
 
-        BlackjackAchievementData blackjackAchievementData = null;
-        AchievementData playerData = null;
-
-        blackjackAchievementData = achievementData[achievementIndex];
-        playerData = PlayerDataStore.achievementsList[achievementIndex];
+        BlackjackAchievementData blackjackAchievementData = achievementData[achievementIndex];
+        AchievementData playerData = PlayerDataStore.achievementsList[achievementIndex];
 
         blackjackAchievementData.progressPercent = Mathf.Clamp01((float)percentCompleted / 100);
 

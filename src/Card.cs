@@ -102,16 +102,14 @@ public class Card : MonoBehaviour
     /// </summary>
     public void SetScore()
     {
-        string s = transform.name;
-        string[] cards = s.Split('-');
+        string[] cards = transform.name.Split('-');
         if (cards[1] == "J" || cards[1] == "Q" || cards[1] == "K")
         {
             score = 10;
         }
         else
         {
-            int n = int.Parse(cards[1]);
-            score = n;
+            score = int.Parse(cards[1]);
         }
         // Dealer's face-down slot: a ten-value card turns a first-dealt ace into 11, and the card
         // shows its back by the colour prefix.
@@ -134,8 +132,7 @@ public class Card : MonoBehaviour
             }
             else
             {
-                int n = int.Parse(cards[1]);
-                this.score = n;
+                this.score = int.Parse(cards[1]);
             }
             if (this.transform.name.StartsWith("b"))
             {
@@ -169,8 +166,7 @@ public class Card : MonoBehaviour
             }
             else // number card (2~9)
             {
-                int n = int.Parse(cards[1]);
-                this.score = n;
+                this.score = int.Parse(cards[1]);
             }
         }
 
@@ -195,8 +191,7 @@ public class Card : MonoBehaviour
             }
             else // number card (2~9)
             {
-                int n = int.Parse(cards[1]);
-                this.score = n;
+                this.score = int.Parse(cards[1]);
             }
         }
 

@@ -98,9 +98,8 @@ public class DailyHourlyBonusManager : MonoBehaviour
         }
         else
         {
-            DateTime dateNow = Convert.ToDateTime(currentTime);
             DateTime dateReceived = Convert.ToDateTime(nextDailyAward, CultureInfo.InvariantCulture);
-            TimeSpan timeDiff = dateReceived.Subtract(dateNow);
+            TimeSpan timeDiff = dateReceived.Subtract(currentTime);
 
             // A past time gives a negative value, which the next update floors to 0 and unlocks.
             dailyTimer = (float)timeDiff.TotalSeconds;
@@ -118,9 +117,8 @@ public class DailyHourlyBonusManager : MonoBehaviour
         }
         else
         {
-            DateTime dateNow = Convert.ToDateTime(currentTime);
             DateTime dateReceived = Convert.ToDateTime(nextMiniAward, CultureInfo.InvariantCulture);
-            TimeSpan timeDiff = dateReceived.Subtract(dateNow);
+            TimeSpan timeDiff = dateReceived.Subtract(currentTime);
 
             miniTimer = (float)timeDiff.TotalSeconds;
         }
@@ -312,9 +310,8 @@ public class DailyHourlyBonusManager : MonoBehaviour
         // of sub-seconds.
         string strNewMiniBonusTime = Convert.ToString(newMiniBonusTime, CultureInfo.InvariantCulture);
 
-        DateTime dateNow = Convert.ToDateTime(currentTime);
         DateTime dateReceived = Convert.ToDateTime(strNewMiniBonusTime, CultureInfo.InvariantCulture);
-        TimeSpan timeDiff = dateReceived.Subtract(dateNow);
+        TimeSpan timeDiff = dateReceived.Subtract(currentTime);
 
         miniTimer = (float)timeDiff.TotalSeconds;
         PlayerDataStore.nextMiniAwardTime = strNewMiniBonusTime;
@@ -326,9 +323,8 @@ public class DailyHourlyBonusManager : MonoBehaviour
         DateTime newDailyBonusTime = currentTime.AddHours(24);
         string strNewDailyBonusTime = Convert.ToString(newDailyBonusTime, CultureInfo.InvariantCulture);
 
-        DateTime dateNow = Convert.ToDateTime(currentTime);
         DateTime dateReceived = Convert.ToDateTime(strNewDailyBonusTime, CultureInfo.InvariantCulture);
-        TimeSpan timeDiff = dateReceived.Subtract(dateNow);
+        TimeSpan timeDiff = dateReceived.Subtract(currentTime);
 
         dailyTimer = (float)timeDiff.TotalSeconds;
         PlayerDataStore.nextDailyAwardTime = strNewDailyBonusTime;

@@ -177,12 +177,11 @@ public class ScrollViewSnap : MonoBehaviour, IPointerUpHandler, IPointerDownHand
     #endregion
 
     #region Coroutine
-    IEnumerator LerpSnapping(float val)
+    IEnumerator LerpSnapping(float desiredValue)
     {
         isLerping = true;
 
         float currentValue = scrollBar.value;
-        float desiredValue = val;
 
         while (isLerping)
         {

@@ -509,7 +509,7 @@ public class UIManager : MonoBehaviour
         if (chipIndex < 0)
             chipIndex = 0;
 
-        return chipIndex == 0 ? 0 : chipIndex;
+        return chipIndex;
     }
 
     void DeactivateAllChips()

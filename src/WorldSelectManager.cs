@@ -222,7 +222,7 @@ public class WorldSelectManager : MonoBehaviour
     {
         worldName = worldSelectItem.worldName;
         minimumBalanceRequired = worldSelectItem.minimumBalanceRequired;
-        maximumBet = (worldSelectItem.maximumBet == 0) ? 0 : worldSelectItem.maximumBet;
+        maximumBet = worldSelectItem.maximumBet;
         maxChipIndex = worldSelectItem.maxChipIndex;
 
         worldScrollViewAnimator = worldSelectItem.gameObject.GetComponent<Animator>();
