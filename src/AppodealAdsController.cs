@@ -170,7 +170,7 @@ public class AppodealAdsController : MonoBehaviour, AppodealAds.Unity.Common.IRe
 		// A reward is paid only when rewardZone is set; otherwise the video just clears the flags
 		// below.
 		if (UnityAds.instance.rewardZone) {
-			double amount2 = 0.0;
+			double rewardedBalance = 0.0;
 			if (UnityAds.instance.isBetAd) {
 				double currBalance = GameManager.instance.getCurrentAvailableBalance ();
 				// Insurance needs half the bet, while double and split need the full bet. The
@@ -226,9 +226,9 @@ public class AppodealAdsController : MonoBehaviour, AppodealAds.Unity.Common.IRe
 				string currBalance = currBalanceText.text.Replace (",", string.Empty);
 				currBalanceText.text = (double.Parse (currBalance) + Constants.videoAdRewardMoney).ToString ("n0");
 
-				amount2 = double.Parse (currBalance) + Constants.videoAdRewardMoney;
+				rewardedBalance = double.Parse (currBalance) + Constants.videoAdRewardMoney;
 				if (GameManager.instance != null) {
-					GameManager.instance.setCurrentAvailableBalance (amount2);
+					GameManager.instance.setCurrentAvailableBalance (rewardedBalance);
 				}
 				// The bet panel opens only while the all-in button is hidden.
 				if (UIManager.instance != null && UIManager.instance.allInButton.activeSelf == false) {

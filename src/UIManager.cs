@@ -482,11 +482,11 @@ public class UIManager : MonoBehaviour
 
         double availableBalance = GameManager.instance.getCurrentAvailableBalance();
         // If the key is missing, this reads 0 and the loop never runs, so the result is index 0.
-        int maxchipValue = PlayerPrefs.GetInt("maxChipIndex");
+        int maxChipIndex = PlayerPrefs.GetInt("maxChipIndex");
 
         // The search starts at index 2, which leaves chips 0 and 1 as fallbacks that ActivateChips
         // can add.
-        for (int i = 2; i < maxchipValue; i++)
+        for (int i = 2; i < maxChipIndex; i++)
         {
             if (System.Convert.ToInt32(chips[i].name) > availableBalance)
             {
@@ -502,7 +502,7 @@ public class UIManager : MonoBehaviour
             {
                 // While every chip checked so far fits, this assumes the top allowed index; a
                 // later larger chip overrides it.
-                chipIndex = maxchipValue - 1;
+                chipIndex = maxChipIndex - 1;
             }
         }
 
@@ -698,19 +698,19 @@ public class UIManager : MonoBehaviour
     IEnumerator ChipsAppear(float delayAmount)
     {
         yield return new WaitForSeconds(delayAmount);
-        float stepp = 0;
-        while (stepp <= 1f)
+        float step = 0;
+        while (step <= 1f)
         {
-            stepp += 0.020f;
+            step += 0.020f;
 
             foreach (GameObject chipsPositionBezel in chipsPositionBezels)
             {
-                chipsPositionBezel.transform.localScale = Vector3.Lerp(chipsPositionBezel.transform.localScale, Vector3.one, stepp);
+                chipsPositionBezel.transform.localScale = Vector3.Lerp(chipsPositionBezel.transform.localScale, Vector3.one, step);
             }
 
             foreach (GameObject chip in chips)
             {
-                chip.transform.localScale = Vector3.Lerp(chip.transform.localScale, Vector3.one, stepp);
+                chip.transform.localScale = Vector3.Lerp(chip.transform.localScale, Vector3.one, step);
             }
 
             yield return null;

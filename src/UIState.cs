@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Interaction states for the table UI; only Wait and Ready are set or checked in the code shown.
+/// Interaction states for the table UI; only Wait and Ready are set or checked.
 /// </summary>
 public enum UIState
 {

@@ -136,7 +136,7 @@ public class UnityAds : MonoBehaviour
 
                 if (rewardZone)
                 {
-                    double towerAutopilotFivePercentChance = 0;
+                    double rewardedBalance = 0;
                     if (isBetAd)
                     {
                         double betAmount;                     
@@ -230,12 +230,12 @@ public class UnityAds : MonoBehaviour
                         string currentText = balanceText.text.Replace(",", "");
                         balanceText.text = (double.Parse(currentText) + Constants.videoAdRewardMoney).ToString("n0");
                     
-                        towerAutopilotFivePercentChance = double.Parse(currentText) + Constants.videoAdRewardMoney;
+                        rewardedBalance = double.Parse(currentText) + Constants.videoAdRewardMoney;
 
-                        // update double value for Tower Autopilots with 5% chance from ads
+                        // Update current balance in game manager
                         if (GameManager.instance != null)
                         {
-                            GameManager.instance.setCurrentAvailableBalance(towerAutopilotFivePercentChance);
+                            GameManager.instance.setCurrentAvailableBalance(rewardedBalance);
                         }
 
                         //return back to BettingPanel  
